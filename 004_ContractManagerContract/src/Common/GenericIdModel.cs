@@ -1,0 +1,10 @@
+namespace ContractManager.Contract.Common
+{
+    /// <summary>
+    /// Id-only model, also used as a bare reference to another record.
+    /// </summary>
+    public class GenericIdModel<TType>
+    {
+        public TType Id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using ContractManager.Contract.Models;
+using System.Collections.Generic;
+
+namespace ContractManager.Contract.Services
+{
+    public interface IContractTypeService
+    {
+        /// <summary>
+        /// Returns the full lookup list, unpaged.
+        /// </summary>
+        IList<ContractTypeModel> Get();
+    }
+}
