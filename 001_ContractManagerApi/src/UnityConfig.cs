@@ -10,7 +10,7 @@ using ContractManager.Services.Exporters;
 using ContractManager.Services.Mappers;
 using ContractManager.Services.Services;
 using ContractManager.Services.Validators;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 namespace ContractManager.Api
 {

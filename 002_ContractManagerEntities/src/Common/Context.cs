@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Threading;
-using ContractManager.Contract.Enums;
 using ContractManager.Contract.Models;
 using ContractManager.Utilities.Helpers;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Linq;
 
