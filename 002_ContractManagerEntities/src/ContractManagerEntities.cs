@@ -67,6 +67,8 @@ namespace ContractManager.Entities
         public virtual DbSet<AwardingAgency> AwardingAgencies { get; set; }
         public virtual DbSet<AwardingOffice> AwardingOffices { get; set; }
         public virtual DbSet<DepartmentOfRecordsCoordinator> DepartmentOfRecordsCoordinators { get; set; }
+        public virtual DbSet<ProgramContact> ProgramContacts { get; set; }
+        public virtual DbSet<ContactType> ContactTypes { get; set; }
     }
 
     /// <summary>

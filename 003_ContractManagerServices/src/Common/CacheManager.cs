@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.Caching;
 using ContractManager.Entities.Common;
-using ContractManager.Utilities.Extensions;
 
 namespace ContractManager.Services.Common
 {

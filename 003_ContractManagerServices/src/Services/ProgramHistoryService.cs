@@ -65,7 +65,7 @@ namespace ContractManager.Services.Services
         /// </summary>
         public ProgramHistoryModel Create( ProgramHistoryModel model)
         {
-            using (var transaction = new ContractManagerTransactionalScope(autoComplete: false))
+            using (var transaction = new ContractManagerTransactionalScope(autoSave: false))
             {
                 // A missing program or an id of 0 is rejected before any database lookup.
                 if (model.Program == null || model.Program.Id == 0)
@@ -102,7 +102,7 @@ namespace ContractManager.Services.Services
         /// </summary>
         public ProgramHistoryModel Update(int id, ProgramHistoryModel model)
         {
-            using (var transaction = new ContractManagerTransactionalScope(autoComplete: false))
+            using (var transaction = new ContractManagerTransactionalScope(autoSave: false))
             {
                  // SingleOrDefault throws if more than one row has this id.
                  var existing = transaction.Container.ProgramHistories.SingleOrDefault(c => c.Id == id && c.Program.IsActive);
