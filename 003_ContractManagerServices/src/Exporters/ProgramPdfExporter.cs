@@ -70,7 +70,6 @@ namespace ContractManager.Services.Exporters
                 float[] colWidths = { 20f, 100f, 100f, 100f, 100f };
                 table.SpacingBefore = 20.0f;
                 table.SpacingAfter = 20.0f;
-                table.PaddingTop = 20.0f;
                 // SetWidths needs exactly one entry per column, so this array must stay at five
                 // values while the table has five columns.
                 table.SetWidths(colWidths);

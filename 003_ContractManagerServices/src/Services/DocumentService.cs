@@ -83,7 +83,7 @@ namespace ContractManager.Services.Services
                     }
                     // The region is fixed to US East 1, so the bucket has to live there.
                     amazonS3Config.RegionEndpoint = RegionEndpoint.USEast1;
-                    using (var s3Client = AWSClientFactory.CreateAmazonS3Client(AwsAccessKey,
+                    using (var s3Client = new AmazonS3Client(AwsAccessKey,
                         AwsSecretKey, amazonS3Config))
                     {
                         var response =
@@ -244,7 +244,7 @@ namespace ContractManager.Services.Services
                 }
                 amazonS3Config.RegionEndpoint = RegionEndpoint.USEast1;
 
-                using (var amazonS3Client = AWSClientFactory.CreateAmazonS3Client(AwsAccessKey, AwsSecretKey, amazonS3Config))
+                using (var amazonS3Client = new AmazonS3Client(AwsAccessKey, AwsSecretKey, amazonS3Config))
                 {
                     // A GUID prefix keeps two uploads with the same file name from overwriting
                     // each other, for example "guid_report.pdf".
@@ -275,7 +275,7 @@ namespace ContractManager.Services.Services
                 amazonS3Config.ProxyPort = Convert.ToInt32(ProxyPort);
             }
             amazonS3Config.RegionEndpoint = RegionEndpoint.USEast1;
-            using (var amazonS3Client = AWSClientFactory.CreateAmazonS3Client(AwsAccessKey, AwsSecretKey, amazonS3Config))
+            using (var amazonS3Client = new AmazonS3Client(AwsAccessKey, AwsSecretKey, amazonS3Config))
             {
                 var uploadResponses = new List<UploadPartResponse>();
                 string uniqueKey = $"{Guid.NewGuid()}_{file.FileName}";

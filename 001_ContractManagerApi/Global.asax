@@ -1,0 +1,1 @@
+<%@ Application Inherits="ContractManager.Api.Global" Language="C#" %>

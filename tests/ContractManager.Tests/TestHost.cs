@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Data.SQLite;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Web;
+using System.Web.Http;
+using ContractManager.Api;
+using ContractManager.Entities.Common;
+using ContractManager.Services.Common;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using Unity.WebApi;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ContractManager.Tests
+{
+    /// <summary>
+    /// The program's own Web API wiring (WebApiConfig, UnityConfig, Global's JSON settings) over a
+    /// fresh SQLite database made from the schema and seed scripts, run in memory.
+    /// </summary>
+    public class TestHost : IDisposable
+    {
+        public const string AdminName = "admin";
+        public const string AdminPassword = "ChangeMe!123";
+
+        public HttpClient Client { get; }
+        public string Token { get; set; }
+        public string DataDirectory { get; }
+
+        /// <summary>
+        /// Mono's System.Web replaces the process's configuration system with one that needs an
+        /// ASP.NET host once HttpContext.Current is set; keep the app.config one instead.
+        /// </summary>
+        private static readonly FieldInfo ConfigSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+        private static readonly object ClientConfigSystem = ReadClientConfigSystem();
+
+        private static object ReadClientConfigSystem()
+        {
+            var unused = ConfigurationManager.AppSettings;
+            return ConfigSystem.GetValue(null);
+        }
+
+        public TestHost(bool uat = true)
+        {
+            SetSetting("Environment", uat ? "UAT" : "PROD");
+            DataDirectory = Path.Combine(Path.GetTempPath(), "cm-tests-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(DataDirectory);
+            AppDomain.CurrentDomain.SetData("DataDirectory", DataDirectory);
+            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;foreign keys=True;BinaryGUID=False"))
+            {
+                connection.Open();
+                foreach (var script in new[] { "schema.sql", "seed.sql" })
+                    Execute(connection, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", script)));
+            }
+            CacheManager.Clear();
+            Context.Instance = null;
+
+            var config = new HttpConfiguration();
+            WebApiConfig.Configure(config);
+            config.DependencyResolver = new UnityDependencyResolver(UnityConfig.GetConfiguredContainer());
+            config.Formatters.JsonFormatter.SerializerSettings.ContractResolver = new CamelCasePropertyNamesContractResolver();
+            config.MessageHandlers.Add(new CurrentHttpContextHandler());
+            config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
+            config.EnsureInitialized();
+            Client = new HttpClient(new HttpServer(config)) { BaseAddress = new Uri("http://localhost/") };
+        }
+
+        /// <summary>Runs SQL on the test database (rows a test needs).</summary>
+        public void Sql(string sql)
+        {
+            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;foreign keys=True;BinaryGUID=False"))
+            {
+                connection.Open();
+                Execute(connection, sql);
+            }
+        }
+
+        public object Scalar(string sql)
+        {
+            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;BinaryGUID=False"))
+            {
+                connection.Open();
+                using (var command = new SQLiteCommand(sql, connection))
+                    return command.ExecuteScalar();
+            }
+        }
+
+        private static void Execute(SQLiteConnection connection, string sql)
+        {
+            using (var command = new SQLiteCommand(sql, connection))
+                command.ExecuteNonQuery();
+        }
+
+        /// <summary>Signs in through api/Accounts/Login (UAT) and keeps the token for later calls.</summary>
+        public string Login(string userName = AdminName, string password = AdminPassword)
+        {
+            var result = Send(HttpMethod.Post, "api/Accounts/Login", new { userName, password });
+            Assert.True((bool)result["isSuccess"], (string)result["message"]);
+            return Token = (string)result["data"]["authToken"];
+        }
+
+        public HttpResponseMessage Raw(HttpMethod method, string url, object body = null, Action<HttpRequestMessage> prepare = null)
+        {
+            var request = new HttpRequestMessage(method, url);
+            if (body != null)
+                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            if (Token != null)
+                request.Headers.Add("x-access-token", Token);
+            prepare?.Invoke(request);
+            return Client.SendAsync(request).Result;
+        }
+
+        /// <summary>Sends a request and reads the ApiResult body, which must come with HTTP 200.</summary>
+        public JObject Send(HttpMethod method, string url, object body = null, Action<HttpRequestMessage> prepare = null)
+        {
+            var response = Raw(method, url, body, prepare);
+            var text = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, method + " " + url + ": " + (int)response.StatusCode + " " + text);
+            return JObject.Parse(text);
+        }
+
+        public JToken Data(HttpMethod method, string url, object body = null)
+        {
+            var result = Send(method, url, body);
+            Assert.True((bool)result["isSuccess"], method + " " + url + ": " + result["message"]);
+            return result["data"];
+        }
+
+        public JToken Get(string url) => Data(HttpMethod.Get, url);
+        public JToken Post(string url, object body = null) => Data(HttpMethod.Post, url, body);
+        public JToken Put(string url, object body) => Data(HttpMethod.Put, url, body);
+
+        /// <summary>Sets an appSettings value for this process (the settings are read on every call).</summary>
+        public static void SetSetting(string key, string value)
+        {
+            var settings = ConfigurationManager.AppSettings;
+            var readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? typeof(NameObjectCollectionBase).GetField("readOnly", BindingFlags.Instance | BindingFlags.NonPublic);
+            readOnly.SetValue(settings, false);
+            settings[key] = value;
+        }
+
+        public void Dispose()
+        {
+            Client.Dispose();
+            Context.Instance = null;
+            SetSetting("Environment", "UAT");
+        }
+
+        /// <summary>The controllers read HttpContext.Current (query string, files), as under ASP.NET.</summary>
+        private class CurrentHttpContextHandler : DelegatingHandler
+        {
+            protected override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+            {
+                var uri = request.RequestUri;
+                HttpContext.Current = new HttpContext(new HttpRequest("", uri.GetLeftPart(UriPartial.Path), uri.Query.TrimStart('?')), new HttpResponse(new StringWriter()));
+                ConfigSystem.SetValue(null, ClientConfigSystem);
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+    }
+}
