@@ -20,9 +20,10 @@ stop() {
     for name in nginx fastcgi moto; do
         if [ -f "$RUN/$name.pid" ]; then
             kill "$(cat "$RUN/$name.pid")" 2>/dev/null || true
-            rm -f "$RUN/$name.pid"
         fi
     done
+    # nginx removes its own pid file.
+    rm -f "$RUN/fastcgi.pid" "$RUN/moto.pid"
 }
 
 if [ "${1:-}" = "--stop" ]; then
@@ -56,7 +57,7 @@ fastcgi-mono-server4 /applications=/:"$API/" /socket=tcp:127.0.0.1:$FASTCGI_PORT
 echo $! > "$RUN/fastcgi.pid"
 
 # nginx writes its own pid file (run/nginx.pid).
-nginx -p "$RUN/" -c "$HOST_DIR/nginx.conf" -e logs/error.log &
+nginx -p "$RUN/" -c "$HOST_DIR/nginx.conf" -e logs/error.log > "$RUN/logs/nginx.log" 2>&1 &
 
 # The first request starts the application.
 for i in $(seq 120); do

@@ -9,6 +9,7 @@ using System.Net;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
@@ -126,7 +127,7 @@ namespace Swashbuckle.Application
             var summaries = docsConfig.XmlCommentsPaths.Where(File.Exists)
                 .SelectMany(p => XDocument.Load(p).Descendants("member"))
                 .GroupBy(m => (string)m.Attribute("name"))
-                .ToDictionary(g => g.Key, g => ((string)g.First().Element("summary") ?? "").Trim());
+                .ToDictionary(g => g.Key, g => Regex.Replace((string)g.First().Element("summary") ?? "", @"\s+", " ").Trim());
 
             var paths = new JObject();
             foreach (var api in request.GetConfiguration().Services.GetApiExplorer().ApiDescriptions)

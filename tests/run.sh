@@ -13,7 +13,7 @@ trap 'kill $MOTO 2>/dev/null || true' EXIT
 for i in $(seq 50); do curl -s "$AWS_ENDPOINT_URL_S3" >/dev/null && break; sleep 0.2; done
 RUNNER="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 set +e
-mono "$RUNNER" tests/ContractManager.Tests/bin/Debug/net48/ContractManager.Tests.dll -noshadow -xml /tmp/cm-tests.xml
+mono "$RUNNER" tests/ContractManager.Tests/bin/Debug/net48/ContractManager.Tests.dll -noshadow -xml /tmp/cm-tests.xml "$@"
 RC=$?
 set -e
 python3 - <<'PY'

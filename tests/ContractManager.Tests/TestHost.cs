@@ -69,7 +69,9 @@ namespace ContractManager.Tests
             config.MessageHandlers.Add(new CurrentHttpContextHandler());
             config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             config.EnsureInitialized();
-            Client = new HttpClient(new HttpServer(config)) { BaseAddress = new Uri("http://localhost/") };
+            // Not disposing the server keeps the configuration's resolver, and with it the shared
+            // Unity container, undisposed for the next host.
+            Client = new HttpClient(new HttpServer(config), false) { BaseAddress = new Uri("http://localhost/") };
         }
 
         /// <summary>Runs SQL on the test database (rows a test needs).</summary>

@@ -46,6 +46,7 @@ namespace ContractManager.Api.Controllers
         }
 
         [ResponseType(typeof(SwaggerApiResult<UserSummaryModel>))]
+        [HttpGet]
         [Route("api/users/current")]
         public HttpResponseMessage Current()
         {

@@ -57,7 +57,6 @@ namespace ContractManager.Services.Mappers
         {
             model.Contact.Type = "P";
             entity.Contact = _contactEntityMapper.Map(entity.Contact, model.Contact);
-            entity.Password = model.Password;
             if (model.UserName != null) entity.UserName = model.UserName;
             entity.DateModified = DateTime.UtcNow;
             entity.UserType = UserType.Get(model.UserType.Id);
