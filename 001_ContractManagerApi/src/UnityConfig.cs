@@ -63,6 +63,7 @@ namespace ContractManager.Api
             container.RegisterType<IUserService, UserService>();
             container.RegisterType<IUserTypeService, UserTypeService>();
             container.RegisterType<IContactService, ContactService>();
+            container.RegisterType<IContactTypeService, ContactTypeService>();
             container.RegisterType<IContractTypeService, ContractTypeService>();
             container.RegisterType<IProgramRoleService, ProgramRoleService>();
             container.RegisterType<IProgramService, ProgramService>();
@@ -122,6 +123,7 @@ namespace ContractManager.Api
             container.RegisterType<IEntityToModelMapper<ProgramPhaseType, ProgramPhaseTypeModel>, ProgramPhaseTypeMapper>();
             container.RegisterType<IEntityToModelMapper<ContractType, ContractTypeModel>, ContractTypeMapper>();
             container.RegisterType<IEntityToModelMapper<UserType, UserTypeModel>, UserTypeMapper>();
+            container.RegisterType<IEntityToModelMapper<ContactType, ContactTypeModel>, ContactTypeMapper>();
             container.RegisterType<IEntityToModelMapper<Order, OrderModel>, OrderMapper>();
             container.RegisterType<IModelToEntityMapper<Order, OrderModel>, OrderMapper>();
             container.RegisterType<IEntityToModelMapper<OrderModification, OrderModificationModel>, OrderModificationMapper>();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Specialized;
 using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
@@ -44,7 +43,10 @@ namespace ContractManager.Tests
         private static object ReadClientConfigSystem()
         {
             var unused = ConfigurationManager.AppSettings;
-            return ConfigSystem.GetValue(null);
+            var clientConfigSystem = ConfigSystem.GetValue(null);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
+            ConfigSystem.SetValue(null, clientConfigSystem);
+            return clientConfigSystem;
         }
 
         public TestHost(bool uat = true)
@@ -139,14 +141,17 @@ namespace ContractManager.Tests
         public JToken Post(string url, object body = null) => Data(HttpMethod.Post, url, body);
         public JToken Put(string url, object body) => Data(HttpMethod.Put, url, body);
 
-        /// <summary>Sets an appSettings value for this process (the settings are read on every call).</summary>
+        /// <summary>
+        /// Sets an appSettings value for this process (the settings are read on every call). Mono
+        /// builds ConfigurationManager.AppSettings anew on each read from the loaded configuration,
+        /// so the value is set there.
+        /// </summary>
         public static void SetSetting(string key, string value)
         {
-            var settings = ConfigurationManager.AppSettings;
-            var readOnly = typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.Instance | BindingFlags.NonPublic)
-                ?? typeof(NameObjectCollectionBase).GetField("readOnly", BindingFlags.Instance | BindingFlags.NonPublic);
-            readOnly.SetValue(settings, false);
-            settings[key] = value;
+            var configuration = (System.Configuration.Configuration)ClientConfigSystem.GetType().GetField("cfg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ClientConfigSystem);
+            var settings = ((AppSettingsSection)configuration.GetSection("appSettings")).Settings;
+            settings.Remove(key);
+            settings.Add(key, value);
         }
 
         public void Dispose()

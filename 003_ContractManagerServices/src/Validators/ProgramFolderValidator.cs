@@ -27,10 +27,7 @@ namespace ContractManager.Services.Validators
                 {
                     result.AddFailure("Folder not found");
                 }
-                // This still runs after "Folder not found" is added, so the folder passed here can
-                // be null.
-                var program = ProgramFolder.GetProgram(folder);
-                if(!program.IsActive)
+                else if(!ProgramFolder.GetProgram(folder).IsActive)
                 {
                     result.AddFailure("Program not found");
                 }
