@@ -39,11 +39,6 @@ INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive) VALUES (
         private static void Expect<T>(T model, string operation, params string[] failures) =>
             Assert.Equal(failures, UnityConfig.GetConfiguredContainer().Resolve<IValidator<T>>().Evaluate(model, operation).FailureCodes);
 
-        /// <summary>HttpPostedFile has only an internal constructor (name, content type, stream, offset, length) under Mono.</summary>
-        private static HttpPostedFile PostedFile(string name, byte[] bytes) =>
-            (HttpPostedFile)Activator.CreateInstance(typeof(HttpPostedFile), BindingFlags.Instance | BindingFlags.NonPublic, null,
-                new object[] { name, "application/octet-stream", new MemoryStream(bytes), 0L, (long)bytes.Length }, null);
-
         [Fact]
         public void ProgramValidator()
         {
@@ -137,7 +132,7 @@ INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive) VALUES (
                 {
                     var bytes = new byte[size];
                     random.NextBytes(bytes);
-                    var id = service.Create(2, PostedFile("report.pdf", bytes)).Id;
+                    var id = service.Create(2, TestHost.PostedFile("report.pdf", bytes)).Id;
                     var key = (string)host.Scalar("SELECT Url FROM Documents WHERE Id = " + id);
                     using (var stored = new MemoryStream())
                     {
@@ -145,7 +140,7 @@ INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive) VALUES (
                         Assert.Equal(bytes, stored.ToArray());
                     }
                 }
-                Assert.Equal("Folder not found", Assert.Throws<RuleViolation>(() => service.Create(3, PostedFile("x.txt", new byte[1]))).Message);
+                Assert.Equal("Folder not found", Assert.Throws<RuleViolation>(() => service.Create(3, TestHost.PostedFile("x.txt", new byte[1]))).Message);
             }
         }
     }

@@ -141,6 +141,19 @@ namespace ContractManager.Tests
         public JToken Post(string url, object body = null) => Data(HttpMethod.Post, url, body);
         public JToken Put(string url, object body) => Data(HttpMethod.Put, url, body);
 
+        /// <summary>Posts a file as a multipart form would, into HttpContext.Current.Request.Files.</summary>
+        public JToken Upload(string url, string name, byte[] bytes)
+        {
+            var result = Send(HttpMethod.Post, url, null, request => request.Properties["file"] = PostedFile(name, bytes));
+            Assert.True((bool)result["isSuccess"], url + ": " + result["message"]);
+            return result["data"];
+        }
+
+        /// <summary>HttpPostedFile has only an internal constructor (name, content type, stream, offset, length) under Mono.</summary>
+        public static HttpPostedFile PostedFile(string name, byte[] bytes) =>
+            (HttpPostedFile)Activator.CreateInstance(typeof(HttpPostedFile), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { name, "application/octet-stream", new MemoryStream(bytes), 0L, (long)bytes.Length }, null);
+
         /// <summary>
         /// Sets an appSettings value for this process (the settings are read on every call). Mono
         /// builds ConfigurationManager.AppSettings anew on each read from the loaded configuration,
@@ -169,6 +182,8 @@ namespace ContractManager.Tests
                 var uri = request.RequestUri;
                 HttpContext.Current = new HttpContext(new HttpRequest("", uri.GetLeftPart(UriPartial.Path), uri.Query.TrimStart('?')), new HttpResponse(new StringWriter()));
                 ConfigSystem.SetValue(null, ClientConfigSystem);
+                if (request.Properties.TryGetValue("file", out var file))
+                    typeof(HttpFileCollection).GetMethod("AddFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(HttpContext.Current.Request.Files, new[] { "file", file });
                 return base.SendAsync(request, cancellationToken);
             }
         }
