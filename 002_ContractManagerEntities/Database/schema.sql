@@ -485,7 +485,7 @@ CREATE TABLE "OrderContractingOfficers" (
 
 -- Join table of ContractMod.ChangeMades and ChangeMade.ContractMods
 CREATE TABLE "ContractModChangeMades" (
-    "ContractMod_Id" INTEGER NOT NULL REFERENCES "ContractMods" ("Id"),
+    "ContractMod_Id" INTEGER NOT NULL REFERENCES "ContractMods" ("Id") ON DELETE CASCADE,
     "ChangeMade_Id" INTEGER NOT NULL REFERENCES "ChangeMades" ("Id"),
     PRIMARY KEY ("ContractMod_Id", "ChangeMade_Id")
 );
