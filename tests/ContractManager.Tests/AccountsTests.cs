@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using ContractManager.Utilities.Helpers;
 using Xunit;
 
 namespace ContractManager.Tests
@@ -17,6 +19,52 @@ namespace ContractManager.Tests
 
                 host.Token = null;
                 Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users").StatusCode);
+            }
+        }
+
+        [Fact]
+        public void OutsideUatSiteMinderHeaderSignsInAndItsSessionCookieSignsInLaterCalls()
+        {
+            using (var host = new TestHost(uat: false))
+            {
+                var response = host.Raw(HttpMethod.Get, "api/users/current", prepare: r => r.Headers.Add("SMUSER", "admin@example.com"));
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                var cookie = response.Headers.GetValues("Set-Cookie").Single(c => c.StartsWith("_gh_sess=")).Split(';')[0];
+                var token = host.Scalar("SELECT Token FROM Users WHERE Id = 1").ToString();
+                Assert.Equal("_gh_sess=" + TextHelper.EncryptDecrypt(token), cookie);
+
+                var current = host.Send(HttpMethod.Get, "api/users", prepare: r => r.Headers.Add("Cookie", cookie));
+                Assert.Equal("admin", (string)current["data"]["data"][0]["userName"]);
+                Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users/1").StatusCode);
+            }
+        }
+
+        [Fact]
+        public void ResetPasswordNeedsTheOldPasswordAndTheNewOneThenSignsIn()
+        {
+            using (var host = new TestHost())
+            {
+                host.Login();
+                var wrong = host.Send(HttpMethod.Post, "api/Accounts/ResetPassword", new { oldPassword = "wrong", newPassword = "New!pass1" });
+                Assert.False((bool)wrong["isSuccess"]);
+                Assert.Equal("Old password doesn't match", (string)wrong["message"]);
+
+                Assert.False((bool)host.Post("api/Accounts/ResetPassword", new { oldPassword = TestHost.AdminPassword, newPassword = "New!pass1" })["passwordChangeRequiredOnNextLogin"]);
+                host.Token = null;
+                Assert.False((bool)host.Send(HttpMethod.Post, "api/Accounts/Login", new { userName = "admin", password = TestHost.AdminPassword })["isSuccess"]);
+                host.Login("admin", "New!pass1");
+            }
+        }
+
+        [Fact]
+        public void LogoutClearsTheToken()
+        {
+            using (var host = new TestHost())
+            {
+                host.Login();
+                Assert.Equal(1, (int)host.Post("api/Accounts/Logout")["id"]);
+                Assert.Equal(System.DBNull.Value, host.Scalar("SELECT Token FROM Users WHERE Id = 1"));
+                Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users/current").StatusCode);
             }
         }
     }
