@@ -1,15 +1,7 @@
 using System;
-using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
-using System.Web;
-using ContractManager.Api;
-using ContractManager.Api.Controllers;
-using ContractManager.Entities.Common;
 using Newtonsoft.Json.Linq;
-using Unity;
 using Xunit;
 
 namespace ContractManager.Tests
