@@ -51,7 +51,7 @@ namespace ContractManager.Utilities.Helpers
         /// </summary>
         public static void AddDate(PdfPTable table, DateTime? date, int colspan = 1)
         {
-            AddText(table, date?.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), Style.Normal, colspan, HorizontalAlignment.Center);
+            AddText(table, DateTimeHelper.ToString(date, DateTimeHelper.DateStringType.Date), Style.Normal, colspan, HorizontalAlignment.Center);
         }
 
         public static void AddNumber(PdfPTable table, int number)
