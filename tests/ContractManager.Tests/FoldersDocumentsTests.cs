@@ -1,7 +1,4 @@
-using System;
 using System.Linq;
-using System.Net.Http;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ContractManager.Tests
@@ -35,15 +32,13 @@ namespace ContractManager.Tests
         public void DocumentsAreUploadedToS3ListedAndDeleted()
         {
             using (var host = new TestHost())
-            using (var http = new HttpClient())
             {
-                http.PutAsync(Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/contractmanager-tests", null).Wait();
+                var s3 = TestHost.S3();
                 host.Login();
                 host.Sql(Program + "INSERT INTO ProgramFolders (Id, Name, Program_Id, IsActive) VALUES (1, 'Docs', 1, 1), (2, 'Other', 1, 1);");
                 var first = host.Upload("api/programFolders/1/upload", "report.pdf", new byte[1536]);
                 host.Upload("api/programFolders/1/upload", "notes.txt", new byte[10]);
                 host.Upload("api/programFolders/2/upload", "other.txt", new byte[10]);
-                var s3 = new Amazon.S3.AmazonS3Client("test", "test", new Amazon.S3.AmazonS3Config { RegionEndpoint = Amazon.RegionEndpoint.USEast1 });
                 Assert.Equal(1536, s3.GetObjectMetadata("contractmanager-tests", (string)first["url"]).ContentLength);
 
                 var list = host.Get("api/documents?folderId=1");

@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
-using System.Net.Http;
-using System.Reflection;
-using System.Web;
-using Amazon;
-using Amazon.S3;
 using ContractManager.Api;
 using ContractManager.Contract.Common;
 using ContractManager.Contract.Models;
@@ -123,9 +117,7 @@ INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive) VALUES (
             using (var host = SignedIn())
             {
                 var service = UnityConfig.GetConfiguredContainer().Resolve<IDocumentService>();
-                var s3 = new AmazonS3Client("test", "test", new AmazonS3Config { RegionEndpoint = RegionEndpoint.USEast1 });
-                using (var http = new HttpClient())
-                    http.PutAsync(Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/contractmanager-tests", null).Wait();
+                var s3 = TestHost.S3();
                 var random = new Random(5);
                 // A small file goes through PutObject, one over 5 MiB through the multipart upload.
                 foreach (var size in new[] { 1536, 5 * 1024 * 1024 + 1000 })

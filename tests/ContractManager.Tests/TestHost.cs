@@ -1,4 +1,6 @@
 using System;
+using Amazon;
+using Amazon.S3;
 using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
@@ -55,12 +57,8 @@ namespace ContractManager.Tests
             DataDirectory = Path.Combine(Path.GetTempPath(), "cm-tests-" + Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(DataDirectory);
             AppDomain.CurrentDomain.SetData("DataDirectory", DataDirectory);
-            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;foreign keys=True;BinaryGUID=False"))
-            {
-                connection.Open();
-                foreach (var script in new[] { "schema.sql", "seed.sql" })
-                    Execute(connection, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", script)));
-            }
+            foreach (var script in new[] { "schema.sql", "seed.sql" })
+                Sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", script)));
             CacheManager.Clear();
             Context.Instance = null;
 
@@ -79,35 +77,28 @@ namespace ContractManager.Tests
         /// <summary>Runs SQL on the test database (rows a test needs).</summary>
         public void Sql(string sql)
         {
-            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;foreign keys=True;BinaryGUID=False"))
-            {
-                connection.Open();
-                Execute(connection, sql);
-            }
+            Run(sql, command => command.ExecuteNonQuery());
         }
 
         public object Scalar(string sql)
         {
-            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;BinaryGUID=False"))
-            {
-                connection.Open();
-                using (var command = new SQLiteCommand(sql, connection))
-                    return command.ExecuteScalar();
-            }
+            return Run(sql, command => command.ExecuteScalar());
         }
 
-        private static void Execute(SQLiteConnection connection, string sql)
+        private T Run<T>(string sql, Func<SQLiteCommand, T> execute)
         {
+            using (var connection = new SQLiteConnection("data source=" + DataDirectory + "ContractManager.db;foreign keys=True;BinaryGUID=False"))
             using (var command = new SQLiteCommand(sql, connection))
-                command.ExecuteNonQuery();
+            {
+                connection.Open();
+                return execute(command);
+            }
         }
 
         /// <summary>Signs in through api/Accounts/Login (UAT) and keeps the token for later calls.</summary>
         public string Login(string userName = AdminName, string password = AdminPassword)
         {
-            var result = Send(HttpMethod.Post, "api/Accounts/Login", new { userName, password });
-            Assert.True((bool)result["isSuccess"], (string)result["message"]);
-            return Token = (string)result["data"]["authToken"];
+            return Token = (string)Post("api/Accounts/Login", new { userName, password })["authToken"];
         }
 
         public HttpResponseMessage Raw(HttpMethod method, string url, object body = null, Action<HttpRequestMessage> prepare = null)
@@ -130,9 +121,9 @@ namespace ContractManager.Tests
             return JObject.Parse(text);
         }
 
-        public JToken Data(HttpMethod method, string url, object body = null)
+        public JToken Data(HttpMethod method, string url, object body = null, Action<HttpRequestMessage> prepare = null)
         {
-            var result = Send(method, url, body);
+            var result = Send(method, url, body, prepare);
             Assert.True((bool)result["isSuccess"], method + " " + url + ": " + result["message"]);
             return result["data"];
         }
@@ -144,9 +135,18 @@ namespace ContractManager.Tests
         /// <summary>Posts a file as a multipart form would, into HttpContext.Current.Request.Files.</summary>
         public JToken Upload(string url, string name, byte[] bytes)
         {
-            var result = Send(HttpMethod.Post, url, null, request => request.Properties["file"] = PostedFile(name, bytes));
-            Assert.True((bool)result["isSuccess"], url + ": " + result["message"]);
-            return result["data"];
+            return Data(HttpMethod.Post, url, null, request => request.Properties["file"] = PostedFile(name, bytes));
+        }
+
+        /// <summary>
+        /// A client of the moto S3 stand-in (AWS_ENDPOINT_URL_S3), with the bucket of the
+        /// AWS.Bucket.name setting made by a plain PUT, as the code does not make it.
+        /// </summary>
+        public static AmazonS3Client S3()
+        {
+            using (var http = new HttpClient())
+                http.PutAsync(Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/" + ConfigurationManager.AppSettings["AWS.Bucket.name"], null).Wait();
+            return new AmazonS3Client("test", "test", new AmazonS3Config { RegionEndpoint = RegionEndpoint.USEast1 });
         }
 
         /// <summary>HttpPostedFile has only an internal constructor (name, content type, stream, offset, length) under Mono.</summary>
