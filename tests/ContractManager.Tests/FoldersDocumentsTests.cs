@@ -21,6 +21,7 @@ namespace ContractManager.Tests
                 var list = host.Get("api/programFolders?programId=1");
                 Assert.Equal(new[] { "Archive", "Contracts" }, list["data"].Select(f => (string)f["name"]));
                 Assert.Equal("Drafts", (string)host.Get("api/programFolders?parentFolderId=" + top)["data"].Single()["name"]);
+                Assert.Equal("Drafts", (string)host.Get("api/programFolders?programId=1&parentFolderId=" + top)["data"].Single()["name"]);
                 Assert.Equal(top, (int)host.Get("api/programFolders/" + child)["parentId"]);
 
                 Assert.Equal("Final", (string)host.Put("api/programFolders/" + child, new { name = "Final" })["name"]);
@@ -59,7 +60,11 @@ namespace ContractManager.Tests
                 foreach (var table in lists)
                     host.Sql($"INSERT INTO {table} (Name, IsActive) VALUES ('Acme East', 1), ('Zenith', 1), ('ACME West', 1), ('Acme Old', 0);");
                 foreach (var route in new[] { "primeContractors", "awardingOffices", "awardingAgencies", "departmentOfRecordsCoordinatores", "inventoriedBies" })
+                {
                     Assert.Equal(new[] { "Acme East", "ACME West" }, host.Get("api/programContacts/" + route + "?name=acme")["data"].Select(e => (string)e["name"]));
+                    Assert.Equal("Zenith", (string)host.Get("api/programContacts/" + route + "?name=zen")["data"].Single()["name"]);
+                    Assert.Equal(3, (int)host.Get("api/programContacts/" + route)["totalRecords"]);
+                }
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ContractManager.Tests
@@ -97,7 +98,9 @@ namespace ContractManager.Tests
                 Assert.Equal("Admin", (string)read["changeType"]["name"]);
                 Assert.Equal(2, read["changeMades"].Count());
 
-                var updated = host.Put("api/contractMods/" + ten, new { program = new { id = alpha }, contractModNumber = "10", comments = "Priced", changeMades = new[] { new { id = 2 } } });
+                read["comments"] = "Priced";
+                read["changeMades"] = JArray.FromObject(new[] { new { id = 2 } });
+                var updated = host.Put("api/contractMods/" + ten, read);
                 Assert.Equal("Priced", (string)updated["comments"]);
                 Assert.Equal(new[] { "Price" }, updated["changeMades"].Select(c => (string)c["name"]));
 

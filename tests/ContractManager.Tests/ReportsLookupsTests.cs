@@ -41,6 +41,8 @@ namespace ContractManager.Tests
                 Assert.Equal(new[] { "O1", "O2" }, completed["data"].Select(o => (string)o["orderNo"]));
                 Assert.Equal(new[] { "Task:Alpha:Admin Admin:10.45", ":Beta::20" }, completed["data"].Select(o => o["orderType"]["name"] + ":" + o["program"]["name"] + ":" + o["program"]["mainAssignee"] + ":" + o["totalCommulative"]));
                 Assert.Equal(3, (int)host.Get("api/Reports/Orders/physicallyCompleted?pageSize=2")["totalRecords"]);
+                Assert.Equal(2, (int)host.Get("api/Reports/Programs/Aggregate")["totalRecords"]);
+                Assert.Equal(3, (int)host.Get("api/Reports/Orders/physicallyCompleted")["totalRecords"]);
             }
         }
 

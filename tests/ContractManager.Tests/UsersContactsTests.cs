@@ -106,6 +106,7 @@ namespace ContractManager.Tests
                          "INSERT INTO ProgramRoles (Id, Name, IsActive) VALUES (1, 'Manager', 1), (2, 'Lead', 1)");
                 var owner = (int)host.Post("api/programOwners", new { program = new { id = 1 }, user = new { id = 1 }, programRole = new { id = 1 } })["id"];
                 host.Post("api/programOwners", new { program = new { id = 2 }, user = new { id = 1 }, programRole = new { id = 2 } });
+                Assert.Equal("Owner already exist", (string)host.Send(HttpMethod.Post, "api/programOwners", new { program = new { id = 1 }, user = new { id = 1 }, programRole = new { id = 1 } })["message"]);
                 Assert.Equal(2L, host.Scalar("SELECT COUNT(*) FROM ProgramOwners"));
 
                 host.Post("api/programOwners/" + owner + "/delete");

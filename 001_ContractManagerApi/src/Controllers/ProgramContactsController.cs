@@ -9,12 +9,13 @@ using ContractManager.Contract.Services;
 using ContractManager.Services.Common;
 using ContractManager.Utilities.Common;
 using System.Net.Http;
+using System.Web;
 
 namespace ContractManager.Api.Controllers
 {
     /// <summary>
     /// Read-only lookup lists for contact pickers. Each list is cached for 2 (cache units) under
-    /// one fixed key per list.
+    /// its own key and the query string, so each name filter gets its own entry.
     /// </summary>
     [ContractMangerAuth]
     public class ProgramContactsController : ApiController
@@ -30,10 +31,7 @@ namespace ContractManager.Api.Controllers
         [ResponseType(typeof(SwaggerApiResult<IList<GenericIdAndNameModel<int>>>))]
         public HttpResponseMessage PrimeContractors([FromUri]GenericNameQueryFilter filter)
         {
-            // The key does not include the filter, so the first caller's filter decides the cached
-            // result. A different name filter within the cache lifetime gets that same list back.
-            // Adding the filter to the key would give each filter its own entry.
-            var result = CacheManager.GetOrSet("ProgramContact_PrimeContractor", () => _service.PrimeContractors(filter), 2);
+            var result = CacheManager.GetOrSet($"ProgramContact_PrimeContractor_{HttpContext.Current.Request.QueryString}", () => _service.PrimeContractors(filter), 2);
             return Request.CreateResponse(HttpStatusCode.OK, PagedApiResult<GenericIdAndNameModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
         }
 
@@ -42,9 +40,7 @@ namespace ContractManager.Api.Controllers
         [ResponseType(typeof(SwaggerApiResult<IList<GenericIdAndNameModel<int>>>))]
         public HttpResponseMessage AwardingOffices([FromUri]GenericNameQueryFilter filter)
         {
-            // Same fixed-key caching as the prime contractors list: the filter is ignored for any
-            // cached hit.
-            var result = CacheManager.GetOrSet("ProgramContact_AwardingOffices", () => _service.AwardingOffices(filter), 2);
+            var result = CacheManager.GetOrSet($"ProgramContact_AwardingOffices_{HttpContext.Current.Request.QueryString}", () => _service.AwardingOffices(filter), 2);
             return Request.CreateResponse(HttpStatusCode.OK, PagedApiResult<GenericIdAndNameModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
         }
 
@@ -53,9 +49,7 @@ namespace ContractManager.Api.Controllers
         [ResponseType(typeof(SwaggerApiResult<IList<GenericIdAndNameModel<int>>>))]
         public HttpResponseMessage AwardingAgencies([FromUri]GenericNameQueryFilter filter)
         {
-            // Same fixed-key caching as the prime contractors list: the filter is ignored for any
-            // cached hit.
-            var result = CacheManager.GetOrSet("ProgramContact_AwardingAgencies", () => _service.AwardingAgencies(filter), 2);
+            var result = CacheManager.GetOrSet($"ProgramContact_AwardingAgencies_{HttpContext.Current.Request.QueryString}", () => _service.AwardingAgencies(filter), 2);
             return Request.CreateResponse(HttpStatusCode.OK, PagedApiResult<GenericIdAndNameModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
         }
 
@@ -64,9 +58,7 @@ namespace ContractManager.Api.Controllers
         [ResponseType(typeof(SwaggerApiResult<IList<GenericIdAndNameModel<int>>>))]
         public HttpResponseMessage DepartmentOfRecordsCoordinatores([FromUri]GenericNameQueryFilter filter)
         {
-            // Same fixed-key caching as the prime contractors list: the filter is ignored for any
-            // cached hit.
-            var result = CacheManager.GetOrSet("ProgramContact_DepartmentOfRecordsCoordinatores", () => _service.DepartmentOfRecordsCoordinatores(filter), 2);
+            var result = CacheManager.GetOrSet($"ProgramContact_DepartmentOfRecordsCoordinatores_{HttpContext.Current.Request.QueryString}", () => _service.DepartmentOfRecordsCoordinatores(filter), 2);
             return Request.CreateResponse(HttpStatusCode.OK, PagedApiResult<GenericIdAndNameModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
         }
 
@@ -75,9 +67,7 @@ namespace ContractManager.Api.Controllers
         [ResponseType(typeof(SwaggerApiResult<IList<GenericIdAndNameModel<int>>>))]
         public HttpResponseMessage InventoriedBies([FromUri]GenericNameQueryFilter filter)
         {
-            // Same fixed-key caching as the prime contractors list: the filter is ignored for any
-            // cached hit.
-            var result = CacheManager.GetOrSet("ProgramContact_InventoriedBies", () => _service.InventoriedBies(filter), 2);
+            var result = CacheManager.GetOrSet($"ProgramContact_InventoriedBies_{HttpContext.Current.Request.QueryString}", () => _service.InventoriedBies(filter), 2);
             return Request.CreateResponse(HttpStatusCode.OK, PagedApiResult<GenericIdAndNameModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
         }
     }

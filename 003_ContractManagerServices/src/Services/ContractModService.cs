@@ -69,10 +69,9 @@ namespace ContractManager.Services.Services
                 {
                     throw new RuleViolation("ContractMod not found");
                 }
-                // The duplicate check is case-insensitive within one program; finding the mod
-                // being updated itself is allowed. This requires model.Program and
-                // ContractModNumber to be non-null.
-                var entity1 = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == model.Program.Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
+                // The duplicate check is case-insensitive within the mod's own program; finding the
+                // mod being updated itself is allowed. This requires ContractModNumber to be non-null.
+                var entity1 = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == entity.Program_Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
                 if (entity1 != null && entity1.Id != id)
                 {
                     throw new RuleViolation("ContractMod number is already in use");

@@ -14,6 +14,8 @@ namespace ContractManager.Services.Services
       public  Page<OrderModel> Get(PhysicalCompletedReportQueryFilter filter)
         {
             var query = Context.Instance.Container.Orders.Where(o => o.IsActive);
+            if (filter == null)
+                filter = new PhysicalCompletedReportQueryFilter();
             if (filter.PopEndDateFrom != null)
             {
                 // The From date is widened to the beginning of its day, and the widened value is

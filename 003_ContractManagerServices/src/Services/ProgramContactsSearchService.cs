@@ -26,6 +26,8 @@ namespace ContractManager.Services.Services
             // Inactive contractors are never offered, so a program can't pick one that has been
             // retired.
             var data = Context.Instance.Container.PrimeContractors.Where(e => e.IsActive);
+            if (filter == null)
+                filter = new GenericNameQueryFilter();
 
             // A null or empty name means no filter, so every active row is paged.
             if (!string.IsNullOrEmpty(filter.Name))
@@ -56,6 +58,8 @@ namespace ContractManager.Services.Services
         public Page<GenericIdAndNameModel<int>> AwardingOffices(GenericNameQueryFilter filter)
         {
             var data = Context.Instance.Container.AwardingOffices.Where(e => e.IsActive);
+            if (filter == null)
+                filter = new GenericNameQueryFilter();
 
             if (!string.IsNullOrEmpty(filter.Name))
             {
@@ -80,6 +84,8 @@ namespace ContractManager.Services.Services
         public Page<GenericIdAndNameModel<int>> AwardingAgencies(GenericNameQueryFilter filter)
         {
             var data = Context.Instance.Container.AwardingAgencies.Where(e => e.IsActive);
+            if (filter == null)
+                filter = new GenericNameQueryFilter();
             if (!string.IsNullOrEmpty(filter.Name))
             {
                 data = data.Where(e => e.Name.ToLower().Contains(filter.Name.ToLower()));
@@ -104,6 +110,8 @@ namespace ContractManager.Services.Services
         public Page<GenericIdAndNameModel<int>> DepartmentOfRecordsCoordinatores(GenericNameQueryFilter filter)
         {
             var data = Context.Instance.Container.DepartmentOfRecordsCoordinators.Where(e => e.IsActive);
+            if (filter == null)
+                filter = new GenericNameQueryFilter();
             if (!string.IsNullOrEmpty(filter.Name))
             {
                 data = data.Where(e => e.Name.ToLower().Contains(filter.Name.ToLower()));
@@ -128,6 +136,8 @@ namespace ContractManager.Services.Services
         public Page<GenericIdAndNameModel<int>> InventoriedBies(GenericNameQueryFilter filter)
         {
             var data = Context.Instance.Container.InventoriedBies.Where(e => e.IsActive);
+            if (filter == null)
+                filter = new GenericNameQueryFilter();
             if (!string.IsNullOrEmpty(filter.Name))
             {
                 data = data.Where(e => e.Name.ToLower().Contains(filter.Name.ToLower()));

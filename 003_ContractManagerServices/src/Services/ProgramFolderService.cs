@@ -103,13 +103,13 @@ namespace ContractManager.Services.Services
         {
             var query = Context.Instance.Container.ProgramFolders.Where(e => e.IsActive);
 
-            // Filtering by programme returns only top-level folders, those with no parent, and
-            // only while the programme is active.
+            // Filtering by programme returns only folders of an active programme, and only
+            // top-level ones, those with no parent, when no parent folder is asked for.
             if (filter.ProgramId != 0)
-                query = query.Where(e => e.Program_Id == filter.ProgramId && e.Program.IsActive && e.Parent_Id == null);
+                query = query.Where(e => e.Program_Id == filter.ProgramId && e.Program.IsActive && (filter.ParentFolderId != 0 || e.Parent_Id == null));
 
-            // If both filters are set, the results must satisfy both, and since the programme
-            // filter needs no parent, this returns nothing.
+            // If both filters are set, the results must satisfy both: the subfolders of the parent
+            // within the programme.
             if (filter.ParentFolderId != 0)
                 query = query.Where(e => e.Parent_Id == filter.ParentFolderId);
 

@@ -25,10 +25,9 @@ namespace ContractManager.Services.Services
             using (var scope = new ContractManagerTransactionalScope())
             {
 				
-                // IsActive is not set here, so the new row carries whatever default the entity
-                // gives it.
                 var programOwner = new ProgramOwner
                 {
+                    IsActive = true,
                     Program_Id = model.Program.Id,
                     User_Id = model.User.Id,
                     ProgramRole_Id = model.ProgramRole.Id,

@@ -70,7 +70,8 @@ namespace ContractManager.Services.Services
         {
             var programs = Context.Instance.Container.Programs.Where(e => e.IsActive);
 
-            // Unlike FinancialReport, a null filter here throws on first use.
+            if (filter == null)
+                filter = new ProgramAggregateReportQueryFilter();
             if (!string.IsNullOrEmpty(filter.TermsIds))
             {
                 // Ids arrive comma separated, "3,7" gives [3,7]; any blank or non-numeric piece

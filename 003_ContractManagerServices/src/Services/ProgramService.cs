@@ -196,7 +196,7 @@ namespace ContractManager.Services.Services
                 {
                     var x = new ProgramOwner()
                             {
-                                User = User.Get(o.User.Id), Program_Id = entity.Id, ProgramRole = ProgramRole.Get(o.Role.Id)
+                                User = User.Get(o.User.Id), Program_Id = entity.Id, ProgramRole = ProgramRole.Get(o.Role.Id), IsActive = true
                             };
                     scope.Container.ProgramOwners.Add(x);
                 });
@@ -367,7 +367,8 @@ namespace ContractManager.Services.Services
                     {
                         User = User.Get(o.User.Id),
                         Program_Id = entity.Id,
-                        ProgramRole = ProgramRole.Get(o.Role.Id)
+                        ProgramRole = ProgramRole.Get(o.Role.Id),
+                        IsActive = true
                     };
                     scope.Container.ProgramOwners.Add(x);
                 });
