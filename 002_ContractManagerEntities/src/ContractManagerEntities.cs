@@ -101,18 +101,18 @@ namespace ContractManager.Entities
             }
         }
         /// <summary>
-        /// Pops the context only when autoSave is set; with autoSave false the context stays on the
-        /// stack after disposal.
+        /// Pops the scope's context, saves it when autoSave is set, and disposes it.
         /// </summary>
         public void Dispose()
         {
-            if (!_autoSave)
+            // If SaveChanges throws, the context has already left the stack and is still disposed.
+            using (var container = Context.Instance.ContractManagerEntitiesStack.Value.Pop())
             {
-                return;
+                if (_autoSave)
+                {
+                    container.SaveChanges();
+                }
             }
-            // Pop and save happen together; if SaveChanges throws, the context has already left
-            // the stack.
-            Context.Instance.ContractManagerEntitiesStack.Value.Pop().SaveChanges();
         }
 
         /// <summary>

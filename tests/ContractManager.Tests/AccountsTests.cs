@@ -1,6 +1,14 @@
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web.Http;
+using System.Web.Http.Controllers;
+using System.Web.Http.Filters;
+using ContractManager.Api.Common;
+using ContractManager.Api.Controllers;
+using ContractManager.Entities.Common;
 using ContractManager.Utilities.Helpers;
 using Xunit;
 
@@ -18,8 +26,24 @@ namespace ContractManager.Tests
                 Assert.Equal("admin", (string)users["data"][0]["userName"]);
 
                 host.Token = null;
-                Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users").StatusCode);
+                var redirect = host.Raw(HttpMethod.Get, "api/users");
+                Assert.Equal(HttpStatusCode.Redirect, redirect.StatusCode);
+                Assert.Equal("http://127.0.0.1/Home/Error", redirect.Headers.Location.ToString());
             }
+        }
+
+        [Fact]
+        public void WebApiAuthStopsAnActionThatRunsWithNoSignedInUser()
+        {
+            var config = new HttpConfiguration();
+            var action = new ReflectedHttpActionDescriptor(new HttpControllerDescriptor(config, "Accounts", typeof(AccountsController)), typeof(AccountsController).GetMethod("Logout"));
+            var context = new HttpActionContext(new HttpControllerContext { Configuration = config, Request = new HttpRequestMessage() }, action);
+            var ran = false;
+            Context.Instance = null;
+            var response = ((IActionFilter)new WebApiAuth()).ExecuteActionFilterAsync(context, CancellationToken.None,
+                () => { ran = true; return Task.FromResult(new HttpResponseMessage()); }).Result;
+            Assert.False(ran);
+            Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
         }
 
         [Fact]
@@ -35,7 +59,10 @@ namespace ContractManager.Tests
 
                 var current = host.Send(HttpMethod.Get, "api/users", prepare: r => r.Headers.Add("Cookie", cookie));
                 Assert.Equal("admin", (string)current["data"]["data"][0]["userName"]);
-                Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users/1").StatusCode);
+                // With neither the header nor the cookie, the user is sent to the sign-in page.
+                var redirect = host.Raw(HttpMethod.Get, "api/users/1");
+                Assert.Equal(HttpStatusCode.Redirect, redirect.StatusCode);
+                Assert.Equal("http://127.0.0.1/Home/Error", redirect.Headers.Location.ToString());
             }
         }
 
@@ -64,7 +91,9 @@ namespace ContractManager.Tests
                 host.Login();
                 Assert.Equal(1, (int)host.Post("api/Accounts/Logout")["id"]);
                 Assert.Equal(System.DBNull.Value, host.Scalar("SELECT Token FROM Users WHERE Id = 1"));
-                Assert.Equal(HttpStatusCode.Unauthorized, host.Raw(HttpMethod.Get, "api/users/current").StatusCode);
+                var notAuthorised = host.Raw(HttpMethod.Get, "api/users/current");
+                Assert.Equal(HttpStatusCode.NotFound, notAuthorised.StatusCode);
+                Assert.Contains("You are not authorized", notAuthorised.Content.ReadAsStringAsync().Result);
             }
         }
     }

@@ -8,15 +8,15 @@ namespace ContractManager.Tests
 {
     public class ContextTests
     {
+        /// <summary>Signs in on this thread, which may still hold the previous sign-in.</summary>
         private static int? SignIn(string userName)
         {
-            Context.Instance = null;
             Context.SetContextByUserId(userName);
             return Context.Instance?.CurrentUser.Id;
         }
 
         [Fact]
-        public void UserNameLooksUpEmailThenInitialAndSurnameThenUserNameAmongActiveUsers()
+        public void UserNameLooksUpEmailThenUserNameThenInitialAndSurnameAmongActiveUsers()
         {
             using (var host = new TestHost())
             {
@@ -29,10 +29,10 @@ namespace ContractManager.Tests
 
                 Assert.Equal(2, SignIn("JSmith"));
                 host.Sql("UPDATE Users SET IsActive = 0 WHERE Id = 2");
-                Assert.Equal(3, SignIn("JSmith"));
-                host.Sql("UPDATE Users SET IsActive = 0 WHERE Id = 3");
                 Assert.Equal(4, SignIn("JSmith"));
                 host.Sql("UPDATE Users SET IsActive = 0 WHERE Id = 4");
+                Assert.Equal(3, SignIn("JSmith"));
+                host.Sql("UPDATE Users SET IsActive = 0 WHERE Id = 3");
                 Assert.Null(SignIn("JSmith"));
             }
         }
@@ -51,7 +51,7 @@ namespace ContractManager.Tests
                 Context.Instance = null;
                 Context.SetContext(token.ToString());
                 Assert.Equal("admin", Context.Instance.CurrentUser.Role);
-                Context.Instance = null;
+                // A token that signs no one in leaves the thread signed out, not as the user before.
                 Context.SetContext(Guid.NewGuid().ToString());
                 Assert.Null(Context.Instance);
             }
@@ -63,11 +63,14 @@ namespace ContractManager.Tests
             using (new TestHost())
             {
                 Context.SetContext(null, true);
+                var outer = Context.Instance.Container;
                 using (var scope = new ContractManagerTransactionalScope())
                 {
                     scope.Container.Programs.Add(new Program { DateCreated = DateTime.UtcNow });
                     Assert.EndsWith(":Name", Assert.Throws<RuleViolation>(() => scope.Save()).Message);
                 }
+                // The scope's context leaves the stack when the scope is disposed.
+                Assert.Same(outer, Context.Instance.Container);
             }
         }
     }

@@ -31,7 +31,8 @@ namespace ContractManager.Tests
                 Assert.Contains("Signed in as Admin Admin", page);
                 Assert.Contains("Set-Cookie: _gh_sess=" + TextHelper.EncryptDecrypt(host.Scalar("SELECT Token FROM Users WHERE Id = 1").ToString()), page);
 
-                Assert.Contains("Location: /Home/Error", app.App.Send("/"));
+                Assert.Contains("Location: http://127.0.0.1:8080/Home/Error", app.App.Send("/"));
+                Assert.Contains("Location: /Home/Error", app.App.Send("/", "SMUSER", "nobody"));
                 Assert.Contains("You are not authorized to use this application", app.App.Send("/Home/Error"));
             }
         }

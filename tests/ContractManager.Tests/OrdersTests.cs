@@ -39,6 +39,7 @@ namespace ContractManager.Tests
                 var updated = host.Put("api/orders/" + id + "?section=DETAILS", new { program = new { id = 1 }, orderNo = "11", description = "changed", orderType = new { id = 2 } });
                 Assert.Equal("11", (string)updated["orderNo"]);
                 Assert.Equal("Delivery", (string)updated["orderType"]["name"]);
+                Assert.Contains("\"OrderNo\":\"10\"", host.LastLog());
                 host.Put("api/orders/" + id + "?section=ACCOUNT_MANAGER", new { program = new { id = 1 }, orderNo = "11", accountManagers = new[] { new { id = 1 }, new { id = 2 } } });
                 Assert.Equal(2L, host.Scalar("SELECT COUNT(*) FROM OrderAccountingManagers WHERE Order_Id = " + id));
 
@@ -90,6 +91,7 @@ namespace ContractManager.Tests
                 var id = (int)host.Post("api/orderModifications", new { order = new { id = order }, modificationNo = "1", description = "kept" })["id"];
                 var modification = host.Put("api/orderModifications/" + id + "?section=FINANCIALS", new { order = new { id = order }, modificationNo = "9", feeAmount = 3m });
                 Assert.Equal(new object[] { "1", 3m }, new object[] { (string)modification["modificationNo"], (decimal)modification["feeAmount"] });
+                Assert.Contains("\"FeeAmount\":null", host.LastLog());
             }
         }
 
@@ -107,6 +109,7 @@ namespace ContractManager.Tests
                 Assert.Equal(new[] { "Austin", "Boston" }, list["data"].Select(p => (string)p["name"]));
 
                 Assert.Equal("Dallas", (string)host.Put("api/performancePlaces/" + id, new { name = "Dallas" })["name"]);
+                Assert.Contains("\"Name\":\"Denver\"", host.LastLog());
                 Assert.Equal(3, host.Get("api/performancePlaces?name=s")["data"].Count());
                 Assert.Equal(id, (int)host.Post("api/performancePlaces/" + id + "/delete")["id"]);
             }

@@ -38,6 +38,7 @@ namespace ContractManager.Tests
                 Assert.Equal("Alpha 2", (string)updated["name"]);
                 Assert.Equal("Closed", (string)updated["phase"]["name"]);
                 Assert.Equal("RFP-1", (string)updated["rfpNumber"]);
+                Assert.Contains("\"Name\":\"Alpha\"", host.LastLog());
                 Assert.Equal(1, host.Get("api/programs/dashboard?x=1")["lastUpdated"].Count());
 
                 host.Post("api/programs/" + beta + "/delete");
@@ -103,9 +104,11 @@ namespace ContractManager.Tests
                 var updated = host.Put("api/contractMods/" + ten, read);
                 Assert.Equal("Priced", (string)updated["comments"]);
                 Assert.Equal(new[] { "Price" }, updated["changeMades"].Select(c => (string)c["name"]));
+                Assert.Equal("Priced", (string)host.Get("api/contractMods/" + ten)["comments"]);
 
                 host.Post("api/contractMods/" + ten + "/delete");
-                Assert.Equal(new[] { "2" }, host.Get("api/contractMods?programId=" + alpha + "&pageSize=5")["data"].Select(m => (string)m["contractModNumber"]));
+                Assert.Equal(new[] { "2" }, host.Get("api/contractMods?programId=" + alpha)["data"].Select(m => (string)m["contractModNumber"]));
+                Assert.False((bool)host.Send(System.Net.Http.HttpMethod.Get, "api/contractMods/" + ten)["isSuccess"]);
             }
         }
     }

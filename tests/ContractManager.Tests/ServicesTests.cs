@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using ContractManager.Api;
 using ContractManager.Contract.Common;
+using ContractManager.Contract.Exporters;
 using ContractManager.Contract.Models;
+using ContractManager.Contract.QueryFilters;
 using ContractManager.Contract.Services;
 using ContractManager.Entities.Common;
 using ContractManager.Utilities.Exceptions;
+using iTextSharp.text.pdf;
 using Unity;
 using Xunit;
 
@@ -108,6 +113,48 @@ INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive) VALUES (
                     "Email address is invalid", "Phone number is not valid for user Ann Lee");
                 Expect(new ContactModel { Email = "ann@example.com", Phone = "+1 (555) 123-4567" }, "create");
                 Expect(new ContactModel(), "update");
+            }
+        }
+
+        [Fact]
+        public void DetailedReportTakesTheLatestModificationElseTheLatestOrder()
+        {
+            using (var host = SignedIn())
+            {
+                host.Sql(@"UPDATE OrderModifications SET DateModified = '2024-01-01' WHERE Id = 1;
+INSERT INTO OrderModifications (Id, ModificationNo, Order_Id, IsActive, DateModified) VALUES (2, 'M-2', 1, 1, '2024-03-01'), (3, 'M-3', 1, 1, '2024-02-01');
+INSERT INTO Programs (Id, Name, DateCreated, IsActive) VALUES (3, 'Gamma', '2024-01-01 00:00:00', 1);
+INSERT INTO Orders (Id, OrderNo, Program_Id, IsActive, DateModified) VALUES (3, 'O-3', 3, 1, '2024-01-01'), (4, 'O-4', 3, 1, '2024-03-01'), (5, 'O-5', 3, 1, '2024-02-01');");
+                var service = UnityConfig.GetConfiguredContainer().Resolve<IProgramReportService>();
+                Assert.Equal("M-2", service.DetailedReport(1).RecentOrderModification.ModificationNo);
+                Assert.Equal("O-4", service.DetailedReport(3).RecentOrder.OrderNo);
+            }
+        }
+
+        [Fact]
+        public void ExportersReturnAReportTheCallerCanRead()
+        {
+            using (SignedIn())
+            {
+                var container = UnityConfig.GetConfiguredContainer();
+                string name;
+                var pdfs = new[] { container.Resolve<IProgramPdfExporter>().Export(1, out name), container.Resolve<IOrderPdfExporter>().Export(1, out name),
+                    container.Resolve<IProgramOrderModificationsReportExporter>().Export(new OrderModificationQueryFilter { ProgramId = 1 }, out name) };
+                foreach (var pdf in pdfs)
+                    Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf.ToArray(), 0, 4));
+                var workbooks = new[] { container.Resolve<IUsersExporter>().Export(new UserQueryFilter()), container.Resolve<IOrderReportExporter>().Export(1),
+                    container.Resolve<IProgramFinancialReportExporter>().Export(new ProgramFinancialReportQueryFilter()),
+                    container.Resolve<IPhysicalCompletedReportExporter>().Export(new PhysicalCompletedReportQueryFilter()),
+                    container.Resolve<IProgramAggregateReportExporter>().Export(new ProgramAggregateReportQueryFilter { ReportName = "phase" }),
+                    container.Resolve<IProgramAggregateReportExporter>().Export(new ProgramAggregateReportQueryFilter { ReportName = "terms" }) };
+                foreach (var workbook in workbooks)
+                    Assert.Equal(0xE011CFD0u, new BinaryReader(workbook).ReadUInt32());
+
+                // The brief's footer reads "Page #n of" the real page count.
+                var reader = new PdfReader(pdfs[0].ToArray());
+                var counts = Enumerable.Range(1, reader.XrefSize - 1).Select(reader.GetPdfObject).OfType<PrStream>()
+                    .Where(stream => PdfName.Form.Equals(stream.Get(PdfName.Subtype))).Select(stream => Encoding.ASCII.GetString(PdfReader.GetStreamBytes(stream)));
+                Assert.Contains(counts, text => text.Contains("(" + reader.NumberOfPages + ")Tj"));
             }
         }
 

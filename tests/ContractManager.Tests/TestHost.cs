@@ -80,6 +80,9 @@ namespace ContractManager.Tests
             Run(sql, command => command.ExecuteNonQuery());
         }
 
+        /// <summary>The entity type, entity id and old values of the newest audit row.</summary>
+        public string LastLog() => (string)Scalar("SELECT EntityType || ' ' || EntityId || ' ' || IFNULL(OldValues, '') FROM Logs ORDER BY Id DESC LIMIT 1");
+
         public object Scalar(string sql)
         {
             return Run(sql, command => command.ExecuteScalar());

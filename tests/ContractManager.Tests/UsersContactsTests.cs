@@ -33,10 +33,16 @@ namespace ContractManager.Tests
 
                 var updated = host.Put("api/users/" + bob, new { userName = "bobby", userType = new { id = 1 }, contact = new { email = "bobby@example.com" } });
                 Assert.Equal("bobby", (string)updated["userName"]);
+                Assert.Contains("\"UserName\":\"bob\"", host.LastLog());
                 Assert.Equal("admin", (string)host.Get("api/users/" + bob)["userType"]["name"]);
 
                 host.Post("api/users/" + ann + "/delete");
                 Assert.Equal(new[] { "bobby", "admin" }, host.Get("api/users?isList=true")["data"].Select(u => (string)u["userName"]));
+                // With no password and no default set, the user name is not the password.
+                TestHost.SetSetting("User.DefaultPass", null);
+                try { host.Post("api/users", NewUser("cy", 2, null)); }
+                finally { TestHost.SetSetting("User.DefaultPass", "ChangeMe1!"); }
+                Assert.False((bool)host.Send(HttpMethod.Post, "api/Accounts/Login", new { userName = "cy", password = "cy" })["isSuccess"]);
                 host.Login("bobby", "Secret!1");
             }
         }
@@ -80,6 +86,7 @@ namespace ContractManager.Tests
                 host.Login();
                 host.Sql("INSERT INTO Countries (Id, Name) VALUES (7, 'Norway')");
                 var first = (int)host.Post("api/contacts", new { firstName = "carl", lastName = "olsen", phone = "+47 123-456", type = "C", address = new { city = "Oslo", country = new { id = 7 } } })["id"];
+                Assert.Equal("Contact " + first + " ", host.LastLog());
                 host.Post("api/contacts", new { firstName = "dora", lastName = "berg", email = "dora@example.com", type = "P", company = new { id = first } });
 
                 Assert.Equal(new[] { "Carl", "Dora" }, host.Get("api/contacts")["data"].Select(c => (string)c["firstName"]));
@@ -88,6 +95,7 @@ namespace ContractManager.Tests
 
                 var updated = host.Put("api/contacts/" + first, new { lastName = "hansen", type = "C", address = new { city = "Bergen" } });
                 Assert.Equal("Hansen", (string)updated["lastName"]);
+                Assert.Contains("\"Name\":\"olsen\"", host.LastLog());
                 Assert.Equal("Norway", (string)updated["address"]["country"]["name"]);
 
                 host.Post("api/contacts/" + first + "/delete");

@@ -117,7 +117,8 @@ namespace ContractManager.Api.Common
                                 });
                         }
                     }
-                    if (Context.Instance == null)
+                    // Without a cookie the login redirect above stands.
+                    if (Context.Instance == null && filterContext.Result == null)
                     {
                         filterContext.Result =
                             new RedirectToRouteResult(new System.Web.Routing.RouteValueDictionary

@@ -67,16 +67,16 @@ namespace ContractManager.Api.Common
                     {
                         actionContext.Response = new HttpResponseMessage(HttpStatusCode.NotFound);
                         var strm = "<!DOCTYPE html><html><head><title>Unautrized</title></head><body>";
-                        strm += "< h2 style = 'text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application </ h2 ></body></html> ";
-                        actionContext.Response.Content = new StringContent(strm);
+                        strm += "<h2 style='text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application</h2></body></html>";
+                        actionContext.Response.Content = new StringContent(strm, System.Text.Encoding.UTF8, "text/html");
                     }
                 }
                 catch (RuleViolation)
                 {
                     actionContext.Response = new HttpResponseMessage(HttpStatusCode.NotFound);
                     var strm = "<!DOCTYPE html><html><head><title>Unautrized</title></head><body>";
-                    strm += "< h2 style = 'text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application </ h2 ></body></html> ";
-                    actionContext.Response.Content = new StringContent(strm);
+                    strm += "<h2 style='text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application</h2></body></html>";
+                    actionContext.Response.Content = new StringContent(strm, System.Text.Encoding.UTF8, "text/html");
                 }
             }
             if (Context.Instance == null)
@@ -94,12 +94,14 @@ namespace ContractManager.Api.Common
                 SetContext(token);
             }
 
-            if (Context.Instance == null)
+            // The login redirect above stands; the not-authorised page is for a token that signs
+            // no one in.
+            if (Context.Instance == null && actionContext.Response == null)
             {
                 actionContext.Response = new HttpResponseMessage(HttpStatusCode.NotFound);
                 var strm = "<!DOCTYPE html><html><head><title>Unauthorized</title></head><body>";
-                strm += "< h2 style = 'text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application </ h2 ></body></html> ";
-                actionContext.Response.Content = new StringContent(strm);
+                strm += "<h2 style='text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application</h2></body></html>";
+                actionContext.Response.Content = new StringContent(strm, System.Text.Encoding.UTF8, "text/html");
             }
 
 
@@ -114,6 +116,17 @@ namespace ContractManager.Api.Common
                 return false;
             }
             return Context.Instance != null;
+        }
+
+        /// <summary>
+        /// Keeps the login redirect or not-authorised page that IsAuthorized set; otherwise answers 401.
+        /// </summary>
+        protected override void HandleUnauthorizedRequest(HttpActionContext actionContext)
+        {
+            if (actionContext.Response == null)
+            {
+                base.HandleUnauthorizedRequest(actionContext);
+            }
         }
 
         /// <summary>
@@ -150,6 +163,12 @@ namespace ContractManager.Api.Common
 
         async Task<HttpResponseMessage> System.Web.Http.Filters.IActionFilter.ExecuteActionFilterAsync(HttpActionContext actionContext, System.Threading.CancellationToken cancellationToken, Func<Task<HttpResponseMessage>> continuation)
         {
+            // The explicit interface method replaces the base pipeline, so the check runs here.
+            OnActionExecuting(actionContext);
+            if (actionContext.Response != null)
+            {
+                return actionContext.Response;
+            }
             HttpResponseMessage response = await continuation();
 
             if (Context.Instance != null && !AppConfig.EnvironmentIsUat)
@@ -167,8 +186,8 @@ namespace ContractManager.Api.Common
         {
             actionContext.Response = new HttpResponseMessage(HttpStatusCode.NotFound);
             var strm = "<!DOCTYPE html><html><head><title>Unauthorized</title></head><body>";
-            strm += "< h2 style = 'text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application </ h2 ></body></html> ";
-            actionContext.Response.Content = new StringContent(strm);
+            strm += "<h2 style='text-align:center;color: red'>You are not authorized to use this application. Please contact the system administrator if you need to access this application</h2></body></html>";
+            actionContext.Response.Content = new StringContent(strm, System.Text.Encoding.UTF8, "text/html");
         }
     }
 }

@@ -54,7 +54,7 @@ namespace ContractManager.Api.Controllers
 
                     // Clients must check the envelope, not the status code, because failures also
                     // return 200.
-                    return Request.CreateResponse(HttpStatusCode.OK, ApiResult<ProgramModel>.Failure(ex.UserMessage as string), Configuration.Formatters.JsonFormatter);
+                    return Request.CreateResponse(HttpStatusCode.OK, ApiResult<ContactModel>.Failure(ex.UserMessage as string), Configuration.Formatters.JsonFormatter);
                 }
             }
         }

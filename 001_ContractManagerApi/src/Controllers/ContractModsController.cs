@@ -79,7 +79,7 @@ namespace ContractManager.Api.Controllers
         }
 
         /// <summary>
-        /// Creates a contract modification. This path does not touch the cache.
+        /// Creates a contract modification. The service clears the ContractMod cache entries.
         /// </summary>
         [ResponseType(typeof(SwaggerApiResult<ContractModModel>))]
         public HttpResponseMessage Post(ContractModModel model)
@@ -100,8 +100,8 @@ namespace ContractManager.Api.Controllers
         }
 
         /// <summary>
-        /// Updates by id without touching any cache entry. A RuleViolation becomes a failure with
-        /// HTTP 200.
+        /// Updates by id; the service clears the ContractMod cache entries. A RuleViolation
+        /// becomes a failure with HTTP 200.
         /// </summary>
         [ResponseType(typeof(SwaggerApiResult<ContractModModel>))]
         [HttpPut]
@@ -129,8 +129,8 @@ namespace ContractManager.Api.Controllers
         {
             try
             {
-                // The envelope carries the id model the service returns. Cache entries are not
-                // touched here.
+                // The envelope carries the id model the service returns. The service clears the
+                // ContractMod cache entries.
                 var result = _service.Delete(id);
                 return Request.CreateResponse(HttpStatusCode.OK, ApiResult<GenericIdModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
             }

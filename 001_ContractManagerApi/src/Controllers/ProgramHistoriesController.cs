@@ -61,8 +61,7 @@ namespace ContractManager.Api.Controllers
         {
             try
             {
-                // Creating a history entry does not touch the cached list, so a GET may keep
-                // returning the earlier list until that entry expires.
+                // The service clears the cached history lists after creating the entry.
                 var result = _service.Create(model);
                 return Request.CreateResponse(HttpStatusCode.OK, ApiResult<ProgramHistoryModel>.Success(result), Configuration.Formatters.JsonFormatter);
             }

@@ -62,8 +62,8 @@ namespace ContractManager.Api.Controllers
         {
             try
             {
-                // Each program is cached under its id. Create, update and delete do not touch this
-                // key, so a read right after a write can return the older model.
+                // Each program is cached under its id. The service's create, update and delete
+                // clear every "Program" key, this one included.
                 var model = CacheManager.GetOrSet($"Program_{id}", () => _service.Get(id));
                 return Request.CreateResponse(HttpStatusCode.OK, ApiResult<ProgramModel>.Success(model), Configuration.Formatters.JsonFormatter);
             }
@@ -116,8 +116,7 @@ namespace ContractManager.Api.Controllers
         {
             try
             {
-                // The program-list and Program_{id} cache entries stay in place, so a deleted
-                // program can still be served until they expire.
+                // The service clears the program-list and Program_{id} cache entries.
                 var result = _service.Delete(id);
                return Request.CreateResponse(HttpStatusCode.OK, ApiResult<GenericIdModel<int>>.Success(result), Configuration.Formatters.JsonFormatter);
             }

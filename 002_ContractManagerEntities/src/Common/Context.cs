@@ -50,7 +50,11 @@ namespace ContractManager.Entities.Common
             }
             set
             {
-                
+                // A context that is replaced is disposed with its entity containers.
+                if (ContextInstance.Value != null && ContextInstance.Value != value)
+                {
+                    ContextInstance.Value.Dispose();
+                }
                 ContextInstance.Value = value;
             }
         }
@@ -69,10 +73,17 @@ namespace ContractManager.Entities.Common
             Container.SaveChanges();
         }
         /// <summary>
-        /// This disposes the ThreadLocal holder, not the entity instances on the stack.
+        /// Disposes this thread's entity instances on the stack, then the ThreadLocal holder.
         /// </summary>
         public virtual void Dispose() 
         {
+            if (ContractManagerEntitiesStack.IsValueCreated)
+            {
+                foreach (var entities in ContractManagerEntitiesStack.Value)
+                {
+                    entities.Dispose();
+                }
+            }
             ContractManagerEntitiesStack.Dispose();
         }
         #endregion
@@ -93,11 +104,11 @@ namespace ContractManager.Entities.Common
                 return;
             }
             context.CurrentUser = context.SetUser(token);
-            // When sign-in fails, Instance is not replaced, so the thread keeps whatever context
-            // it held before.
-            if (context.CurrentUser != null)
+            // When sign-in fails, the thread is left with no context.
+            Instance = context.CurrentUser != null ? context : null;
+            if (Instance == null)
             {
-                Instance = context;
+                context.Dispose();
             }
 
         }
@@ -106,13 +117,14 @@ namespace ContractManager.Entities.Common
         {
             var context = new Context();
             context.CurrentUser = context.SetUserByUserName(userName);
-            if (context.CurrentUser != null)
+            Instance = context.CurrentUser != null ? context : null;
+            if (Instance == null)
             {
-                Instance = context;
+                context.Dispose();
             }
         }
         /// <summary>
-        /// Lookups run in a fixed order: email, then initial plus surname, then user name. The
+        /// Lookups run in a fixed order: email, then user name, then initial plus surname. The
         /// first match wins.
         /// </summary>
         private UserSummaryModel SetUserByUserName(string userName)
@@ -127,6 +139,10 @@ namespace ContractManager.Entities.Common
             var user = container.Users.SingleOrDefault(u => u.Contact.Email.ToLower().Equals(userName.ToLower()) && u.IsActive);
             if (user == null)
             {
+                user = container.Users.SingleOrDefault(u => u.UserName != null && u.UserName.ToLower().Equals(userName.ToLower()) && u.IsActive);
+            }
+            if (user == null)
+            {
                 // The first character is matched as the start of the first name and the rest as
                 // the whole surname. For example, "jsmith" matches an active user whose first name
                 // starts with "j" and whose surname is "smith". The empty check above keeps
@@ -134,10 +150,6 @@ namespace ContractManager.Entities.Common
                 var firstLatter = userName[0].ToString().ToLower();
                 var lastName = userName.Substring(1).ToLower();
                 user = container.Users.FirstOrDefault(u => u.Contact.FirstName.ToLower().StartsWith(firstLatter) && u.Contact.Name.ToLower().Equals(lastName) && u.IsActive);
-            }
-            if (user == null)
-            {
-                user = container.Users.SingleOrDefault(u => u.UserName != null && u.UserName.ToLower().Equals(userName.ToLower()) && u.IsActive);
             }
             if (user == null)
             {

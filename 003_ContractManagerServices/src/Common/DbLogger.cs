@@ -16,16 +16,16 @@ namespace ContractManager.Services.Common
         {
             try
             {
-                // An explicit id wins. Otherwise it reads a property named exactly "id"; if none
+                // An explicit id wins. Otherwise it reads the entity's "Id" property; if none
                 // exists, the id becomes an empty string.
-                var entityId = id ?? Convert.ToString(newValues.GetType().GetProperty("id")?.GetValue(newValues, null));
+                var entityId = id ?? Convert.ToString(newValues.GetType().GetProperty("Id")?.GetValue(newValues, null));
 
-                // The base type name is used first, because tracked entity proxies derive from the
-                // real entity class.
+                // GetObjectType gives the real entity class for a tracked entity proxy and the
+                // type itself otherwise.
                 var log = new Log
                 {
                     EntityId = entityId,
-                    EntityType = newValues.GetType().BaseType?.Name ?? newValues.GetType().Name,
+                    EntityType = System.Data.Entity.Core.Objects.ObjectContext.GetObjectType(newValues.GetType()).Name,
                     DateCreated = DateTime.UtcNow,
                     OldValues = CustomJsonSerializer.SerializeObject(oldValues),
                     NewValues = CustomJsonSerializer.SerializeObject(newValues),

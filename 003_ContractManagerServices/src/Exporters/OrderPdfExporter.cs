@@ -200,11 +200,11 @@ namespace ContractManager.Services.Exporters
                         // in the document until this point.
                         doc.Add(table);
                         // The document is closed before the writer, so the PDF is finished before
-                        // the stream is returned.
+                        // its bytes are copied and returned.
                         doc.Close();
                         writer.Close();
 
-                        return stream;
+                        return new MemoryStream(stream.ToArray());
                     }
                 }
             }

@@ -92,7 +92,7 @@ namespace ContractManager.Services.Exporters {
                 SetValue(dataRow, 4, order.LimitofFundsNotification);
                 dataRow = DataRow(index++);
                 SetValue(dataRow, 0, $"Percentage(%)", Style.Label);
-                SetValue(dataRow, 2, order.LimitofFundsPercent);
+                SetValue(dataRow, 1, order.LimitofFundsPercent);
 
                 // Decentalized Order
                 var orderRow2 = HighlightedRow(index++);
@@ -128,7 +128,7 @@ namespace ContractManager.Services.Exporters {
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
     }

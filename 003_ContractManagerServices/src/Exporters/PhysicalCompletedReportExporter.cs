@@ -66,7 +66,7 @@ namespace ContractManager.Services.Exporters {
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
     }

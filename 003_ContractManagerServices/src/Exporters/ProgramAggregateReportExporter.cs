@@ -93,7 +93,7 @@ namespace ContractManager.Services.Exporters {
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
 
@@ -137,7 +137,7 @@ namespace ContractManager.Services.Exporters {
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
     }

@@ -564,7 +564,7 @@ namespace ContractManager.Services.Exporters
                 // The workbook is written in full into the stream only after every section has
                 // been laid out. Cell writes have no effect on the stream until this point.
                 Workbook.Write(titleResult);
-                return titleResult;
+                return new MemoryStream(titleResult.ToArray());
             }
         }
         #endregion

@@ -51,7 +51,7 @@ namespace ContractManager.Services.Exporters
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
     }

@@ -216,7 +216,7 @@ namespace ContractManager.Services.Exporters
                 doc.Close();
                 writer.Close();
 
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
 

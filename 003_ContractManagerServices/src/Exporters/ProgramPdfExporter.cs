@@ -21,8 +21,8 @@ namespace ContractManager.Services.Exporters
         }
 
         /// <summary>
-        /// Builds the whole brief in memory for one program and returns the stream that the writer
-        /// filled. reportName is set before any PDF work starts, so the caller gets it even if
+        /// Builds the whole brief in memory for one program and returns a copy of what the writer
+        /// put in the stream. reportName is set before any PDF work starts, so the caller gets it even if
         /// rendering fails later.
         /// </summary>
         public MemoryStream Export(int id, out string reportName)
@@ -289,7 +289,8 @@ namespace ContractManager.Services.Exporters
                 PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-4")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-5")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-6")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell45 = new PdfPCell(nestedTable12) { Colspan = 6 };
+                // Colspan 4 fills the row after the blank number cell (1 + 4 = 5).
+                PdfPCell cell45 = new PdfPCell(nestedTable12) { Colspan = 4 };
                 table.AddCell(cell45);
 
                 PdfHelper.AddText(table, "13.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
@@ -418,7 +419,7 @@ namespace ContractManager.Services.Exporters
                 // The writer is closed after the document, once the document has finished writing
                 // through it.
                 writer.Close();
-                return outputStream;
+                return new MemoryStream(outputStream.ToArray());
             }
         }
     }

@@ -109,7 +109,8 @@ namespace ContractManager.Services.Exporters
             this._template.BeginText();
             this._template.SetFontAndSize(this._bf, 8);
             this._template.SetTextMatrix(0, 0);
-            this._template.ShowText("" + (writer.PageNumber));
+            // At close the writer already counts the next page, so the last page is one less.
+            this._template.ShowText("" + (writer.PageNumber - 1));
             this._template.EndText();
         }
     }

@@ -71,7 +71,7 @@ namespace ContractManager.Services.Exporters
                 }
 
                 Workbook.Write(stream);
-                return stream;
+                return new MemoryStream(stream.ToArray());
             }
         }
     }

@@ -102,8 +102,8 @@ namespace ContractManager.Services.Services
                 {
                     entity.Address = new Address();
                 }
-                // oldValue refers to the same tracked entity, not a snapshot taken before mapping.
-                var oldValue = entity;
+                // A copy of the values before mapping, for the audit log.
+                var oldValue = scope.Container.Entry(entity).CurrentValues.ToObject();
                 entity = _entityMapper.Map(entity, model);
                 scope.Save();
                 DbLogger.Log(entity, oldValue);

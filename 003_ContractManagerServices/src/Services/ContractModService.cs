@@ -130,6 +130,7 @@ namespace ContractManager.Services.Services
                 // This is a hard delete, unlike the contact soft delete.
                 scope.Container.ContractMods.Remove(entity);
                 scope.Save();
+                CacheManager.Remove("ContractMod");
                 return  new GenericIdModel<int>{ Id = id};
             }
         }

@@ -86,19 +86,25 @@ namespace ContractManager.Services.Services
                     using (var s3Client = new AmazonS3Client(AwsAccessKey,
                         AwsSecretKey, amazonS3Config))
                     {
-                        var response =
-                            s3Client.GetObject(BucketName, keyName);
-                        var data = ReadFully(response.ResponseStream);
-                        var model = new DocumentModel
+                        using (var response =
+                            s3Client.GetObject(BucketName, keyName))
                         {
-                            Id = attachment.Id,
-                            Name = attachment.Name,
-                            DocType = attachment.DocType,
-                            Data = data
-                        };
-                        return model;
+                            var data = ReadFully(response.ResponseStream);
+                            var model = new DocumentModel
+                            {
+                                Id = attachment.Id,
+                                Name = attachment.Name,
+                                DocType = attachment.DocType,
+                                Data = data
+                            };
+                            return model;
+                        }
                     }
                 }
+            }
+            catch (RuleViolation)
+            {
+                throw;
             }
             catch (Exception ex)
             {

@@ -124,9 +124,8 @@ namespace ContractManager.Services.Services
                     throw new RuleViolation("Not sure which section to update");
                 }
 
-                // oldEntity refers to the same object as entity, not a copy, so after the section
-                // update both hold the new values.
-                var oldEntity = entity;
+                // A copy of the values before the section update, for the audit log.
+                var oldEntity = scope.Container.Entry(entity).CurrentValues.ToObject();
                 // An unrecognised section changes no fields, but the record still gets a new
                 // timestamp and user, is saved, and is logged.
                 switch (section.ToUpper())

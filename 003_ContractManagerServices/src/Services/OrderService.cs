@@ -102,9 +102,8 @@ namespace ContractManager.Services.Services
                 {
                     throw new RuleViolation("Not sure which section to update");
                 }
-                // This holds the same reference as entity, and the section methods mutate it in
-                // place, so the log receives the changed object for both arguments.
-                var prev = entity;
+                // A copy of the values before the section methods change entity, for the log.
+                var prev = scope.Container.Entry(entity).CurrentValues.ToObject();
                 // Section names are matched case-insensitively.
                 switch (section.ToUpper())
                 {

@@ -83,9 +83,8 @@ namespace ContractManager.Services.Services
                     throw new RuleViolation("Place not exist");
                 }
 
-                // This holds the same tracked instance, not a copy, so by the time of logging it
-                // already carries the new name.
-                var old = performancePlaceModel;
+                // A copy of the values before the rename, for the audit log.
+                var old = scope.Container.Entry(performancePlaceModel).CurrentValues.ToObject();
 
                 // The caller's own record is excluded, so saving a place under its current name,
                 // or a change of case only, passes.

@@ -98,9 +98,9 @@ namespace ContractManager.Services.Services
             {
                 throw new RuleViolation("Program not found");
             }
-            // Sorted ascending by DateModified, so FirstOrDefault below picks the earliest
+            // Sorted descending by DateModified, so FirstOrDefault below picks the latest
             // modified active modification for this program.
-            var recentOrderModification = Context.Instance.Container.OrderModifications.Where(o => o.IsActive && o.Order.Program_Id == id).OrderBy(o => o.DateModified);
+            var recentOrderModification = Context.Instance.Container.OrderModifications.Where(o => o.IsActive && o.Order.Program_Id == id).OrderByDescending(o => o.DateModified);
             var terms = _termAndConditionService.Get(new TermAndConditionQueryFilter() { ProgramId = id, ServerPaging = false });
             var programModel = _mapper.DetailedReport(program);
             programModel.TermAndConditions = terms.Data;
@@ -131,9 +131,9 @@ namespace ContractManager.Services.Services
             }
             else if (program.Orders.Any(o => o.IsActive))
             {
-                // The same ascending DateModified ordering applies to orders, taking the earliest
+                // The same descending DateModified ordering applies to orders, taking the latest
                 // modified active one.
-                var order = program.Orders.Where(o => o.IsActive).OrderBy(o => o.DateModified).FirstOrDefault();
+                var order = program.Orders.Where(o => o.IsActive).OrderByDescending(o => o.DateModified).FirstOrDefault();
                 programModel.RecentOrder = new OrderModel()
                 {
                     Id = order.Id,

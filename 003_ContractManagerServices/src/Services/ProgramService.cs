@@ -227,9 +227,8 @@ namespace ContractManager.Services.Services
                 {
                     throw new RuleViolation("Not sure which section to update");
                 }
-                // oldItem refers to the same tracked object as entity, not a copy, so by the time
-                // DbLogger.Log runs both hold the updated values.
-                var oldItem = entity;
+                // A copy of the values before the section update, for the audit log.
+                var oldItem = scope.Container.Entry(entity).CurrentValues.ToObject();
                 // The section name is matched case-insensitively; an unknown section falls through
                 // the switch with no change to fields, yet the modified user and date are still
                 // stamped and saved.

@@ -172,8 +172,8 @@ namespace ContractManager.Services.Services
                 user = _entityMapper.Map(user, model);
                 user.IsActive = true;
 
-                // default password comes from configuration, else the username, if not provided
-                var defaultPass = AppConfig.Get("User.DefaultPass") ?? model.UserName;
+                // default password comes from configuration, else a random one, if not provided
+                var defaultPass = AppConfig.Get("User.DefaultPass") ?? Guid.NewGuid().ToString();
                 user.Password = Crypto.HashPassword(!string.IsNullOrEmpty(model.Password) ? model.Password : defaultPass);
                 user.PasswordChangeRequiredOnNextLogin = true;
 
@@ -196,7 +196,7 @@ namespace ContractManager.Services.Services
             {
                 var user = scope.Container.Users.SingleOrDefault(u => u.Id == id && u.IsActive);
                 if (user == null) throw new RuleViolation("user not found");
-                var oldValueUser = user;
+                var oldValueUser = scope.Container.Entry(user).CurrentValues.ToObject();
                 user = _entityMapper.Map(user, model);
 
                 scope.Save();
