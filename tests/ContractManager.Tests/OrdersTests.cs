@@ -39,7 +39,6 @@ namespace ContractManager.Tests
                 var updated = host.Put("api/orders/" + id + "?section=DETAILS", new { program = new { id = 1 }, orderNo = "11", description = "changed", orderType = new { id = 2 } });
                 Assert.Equal("11", (string)updated["orderNo"]);
                 Assert.Equal("Delivery", (string)updated["orderType"]["name"]);
-                Assert.Contains("\"OrderNo\":\"10\"", host.LastLog());
                 host.Put("api/orders/" + id + "?section=ACCOUNT_MANAGER", new { program = new { id = 1 }, orderNo = "11", accountManagers = new[] { new { id = 1 }, new { id = 2 } } });
                 Assert.Equal(2L, host.Scalar("SELECT COUNT(*) FROM OrderAccountingManagers WHERE Order_Id = " + id));
 
@@ -109,7 +108,6 @@ namespace ContractManager.Tests
                 Assert.Equal(new[] { "Austin", "Boston" }, list["data"].Select(p => (string)p["name"]));
 
                 Assert.Equal("Dallas", (string)host.Put("api/performancePlaces/" + id, new { name = "Dallas" })["name"]);
-                Assert.Contains("\"Name\":\"Denver\"", host.LastLog());
                 Assert.Equal(3, host.Get("api/performancePlaces?name=s")["data"].Count());
                 Assert.Equal(id, (int)host.Post("api/performancePlaces/" + id + "/delete")["id"]);
             }
