@@ -104,12 +104,7 @@ namespace ContractManager.Entities.Common
                 return;
             }
             context.CurrentUser = context.SetUser(token);
-            // When sign-in fails, the thread is left with no context.
-            Instance = context.CurrentUser != null ? context : null;
-            if (Instance == null)
-            {
-                context.Dispose();
-            }
+            Install(context);
 
         }
 
@@ -117,8 +112,17 @@ namespace ContractManager.Entities.Common
         {
             var context = new Context();
             context.CurrentUser = context.SetUserByUserName(userName);
+            Install(context);
+        }
+
+        /// <summary>
+        /// Makes a signed-in context the thread's own. When sign-in failed, the thread is left with
+        /// no context and the new one is disposed.
+        /// </summary>
+        private static void Install(Context context)
+        {
             Instance = context.CurrentUser != null ? context : null;
-            if (Instance == null)
+            if (context.CurrentUser == null)
             {
                 context.Dispose();
             }
