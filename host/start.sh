@@ -10,7 +10,7 @@ set -euo pipefail
 HOST_DIR="$(cd "$(dirname "$0")" && pwd)"
 ROOT="$(dirname "$HOST_DIR")"
 API="$ROOT/001_ContractManagerApi"
-DATABASE="$ROOT/002_ContractManagerEntities/Database"
+DATABASE="$ROOT/ContractManager.Entities/Database"
 RUN="$HOST_DIR/run"
 PORT=8080        # public side, as in nginx.conf
 FASTCGI_PORT=9080 # as in nginx.conf

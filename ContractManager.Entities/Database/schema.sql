@@ -1,5 +1,5 @@
 -- Schema of the ContractManager database (SQLite), the store the entity model in
--- src/ContractManager.ssdl maps onto. Run on an empty database, then seed.sql.
+-- ContractManager.ssdl maps onto. Run on an empty database, then seed.sql.
 
 CREATE TABLE "Contacts" (
     "Id" INTEGER NOT NULL PRIMARY KEY AUTOINCREMENT,
