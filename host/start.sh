@@ -9,7 +9,7 @@
 set -euo pipefail
 HOST_DIR="$(cd "$(dirname "$0")" && pwd)"
 ROOT="$(dirname "$HOST_DIR")"
-API="$ROOT/001_ContractManagerApi"
+API="$ROOT/ContractManager.Api"
 DATABASE="$ROOT/ContractManager.Entities/Database"
 RUN="$HOST_DIR/run"
 PORT=8080        # public side, as in nginx.conf

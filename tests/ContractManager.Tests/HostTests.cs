@@ -60,7 +60,7 @@ namespace ContractManager.Tests
         /// <summary>Sets up the application's domain as System.Web.Hosting.ApplicationHost.CreateApplicationHost does, over a test database.</summary>
         public AspNetHost(string dataDirectory)
         {
-            var appPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../001_ContractManagerApi")) + "/";
+            var appPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../ContractManager.Api")) + "/";
             var id = "cm-" + Guid.NewGuid().ToString("N");
             var setup = new AppDomainSetup { ApplicationBase = appPath, ConfigurationFile = appPath + "Web.config", PrivateBinPath = "bin", PrivateBinPathProbe = "*", DisallowCodeDownload = true, ApplicationName = id, DynamicBase = Path.Combine(dataDirectory, "aspnet") };
             Directory.CreateDirectory(setup.DynamicBase);
