@@ -5,7 +5,7 @@ namespace ContractManager.Utilities.Helpers
 {
     public static class PropertyHelper
     {
-        private static readonly CultureInfo Currency = CultureInfo.GetCultureInfo("en-US");
+        private static readonly CultureInfo CurrencyCulture = CultureInfo.GetCultureInfo("en-US");
 
         /// <summary>
         /// Cuts (does not round) to the given number of decimals: 1.239 gives 1.23. Null stays
@@ -26,7 +26,7 @@ namespace ContractManager.Utilities.Helpers
         /// </summary>
         public static string FormatCurrency(decimal? value)
         {
-            return value.HasValue ? value.Value.ToString("C2", Currency) : string.Empty;
+            return value.HasValue ? value.Value.ToString("C2", CurrencyCulture) : string.Empty;
         }
     }
 }

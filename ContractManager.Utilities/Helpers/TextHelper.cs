@@ -17,7 +17,7 @@ namespace ContractManager.Utilities.Helpers
         /// </summary>
         public static string EncryptDecrypt(string text)
         {
-            var n = Alphabet.Length;
+            var alphabetLength = Alphabet.Length;
             var result = new StringBuilder(text.Length);
             for (var i = 0; i < text.Length; i++)
             {
@@ -27,8 +27,8 @@ namespace ContractManager.Utilities.Helpers
                     result.Append(text[i]);
                     continue;
                 }
-                var k = Alphabet.IndexOf(Key[i % Key.Length]);
-                result.Append(Alphabet[(k - index + n) % n]);
+                var keyIndex = Alphabet.IndexOf(Key[i % Key.Length]);
+                result.Append(Alphabet[(keyIndex - index + alphabetLength) % alphabetLength]);
             }
             return result.ToString();
         }
