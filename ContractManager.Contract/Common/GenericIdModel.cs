@@ -3,8 +3,8 @@ namespace ContractManager.Contract.Common
     /// <summary>
     /// Id-only model, also used as a bare reference to another record.
     /// </summary>
-    public class GenericIdModel<TType>
+    public class GenericIdModel<TId>
     {
-        public TType Id { get; set; }
+        public TId Id { get; set; }
     }
 }

@@ -9,8 +9,8 @@ namespace ContractManager.Contract.Services
     public interface IProgramOrderModificationsReportExporter
     {
         /// <summary>
-        /// Also hands back the program name through the out parameter.
+        /// Also hands back the report name (built from the program name) through the out parameter.
         /// </summary>
-        MemoryStream Export(OrderModificationQueryFilter filter, out string programName);
+        MemoryStream Export(OrderModificationQueryFilter filter, out string reportName);
     }
 }

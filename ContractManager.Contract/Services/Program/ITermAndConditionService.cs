@@ -22,6 +22,6 @@ namespace ContractManager.Contract.Services.Program
         /// <summary>
         /// Returns the list of ids that were deleted.
         /// </summary>
-        List<int> BulkDelete(List<int> id);
+        List<int> BulkDelete(List<int> ids);
     }
 }
