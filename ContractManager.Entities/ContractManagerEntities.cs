@@ -85,8 +85,7 @@ namespace ContractManager.Entities
         public ContractManagerTransactionalScope(bool autoSave = false)
         {
             _autoSave = autoSave;
-            var t = new ContractManagerEntities();
-            Context.Instance.ContractManagerEntitiesStack.Value.Push(t);
+            Context.Instance.ContractManagerEntitiesStack.Value.Push(new ContractManagerEntities());
         }
 
         /// <summary>
@@ -128,7 +127,7 @@ namespace ContractManager.Entities
             {                
                 // Joins every error as message then ":" then property, with no separator between
                 // errors, e.g. "Required:NameRequired:Email".
-                throw new RuleViolation(ex.EntityValidationErrors.Aggregate("", (current1, dbEntityValidationResult) => dbEntityValidationResult.ValidationErrors.Aggregate(current1, (current, dbValidationError) => current + dbValidationError.ErrorMessage + ":" + dbValidationError.PropertyName)));                
+                throw new RuleViolation(ex.EntityValidationErrors.Aggregate("", (allErrors, dbEntityValidationResult) => dbEntityValidationResult.ValidationErrors.Aggregate(allErrors, (errorsSoFar, dbValidationError) => errorsSoFar + dbValidationError.ErrorMessage + ":" + dbValidationError.PropertyName)));                
             }
         }
 

@@ -76,11 +76,11 @@ namespace ContractManager.Entities
 
         /// <summary>
         /// Order number is matched without regard to case, among active orders of one program only;
-        /// null name throws, two matches throw.
+        /// null order number throws, two matches throw.
         /// </summary>
-        public static Order Get(string name, int programId)
+        public static Order Get(string orderNo, int programId)
         {
-            return Context.Instance.Container.Orders.SingleOrDefault(c => c.OrderNo.ToLower().Equals(name.ToLower()) && c.IsActive && c.Program_Id == programId);
+            return Context.Instance.Container.Orders.SingleOrDefault(c => c.OrderNo.ToLower().Equals(orderNo.ToLower()) && c.IsActive && c.Program_Id == programId);
         }
 
         /// <summary>

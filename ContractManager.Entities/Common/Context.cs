@@ -151,9 +151,9 @@ namespace ContractManager.Entities.Common
                 // the whole surname. For example, "jsmith" matches an active user whose first name
                 // starts with "j" and whose surname is "smith". The empty check above keeps
                 // userName[0] in range.
-                var firstLatter = userName[0].ToString().ToLower();
+                var firstLetter = userName[0].ToString().ToLower();
                 var lastName = userName.Substring(1).ToLower();
-                user = container.Users.FirstOrDefault(u => u.Contact.FirstName.ToLower().StartsWith(firstLatter) && u.Contact.Name.ToLower().Equals(lastName) && u.IsActive);
+                user = container.Users.FirstOrDefault(u => u.Contact.FirstName.ToLower().StartsWith(firstLetter) && u.Contact.Name.ToLower().Equals(lastName) && u.IsActive);
             }
             if (user == null)
             {
