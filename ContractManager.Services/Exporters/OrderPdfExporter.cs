@@ -46,12 +46,12 @@ namespace ContractManager.Services.Exporters
                         var table = new iTextSharp.text.pdf.PdfPTable(5) { HorizontalAlignment = iTextSharp.text.Element.ALIGN_CENTER };
                         // The dark colour is passed as the heading background and the white as its
                         // text colour, so headings show light text on a dark bar.
-                        var foreground = new iTextSharp.text.BaseColor(68, 34, 34);
-                        var background = new iTextSharp.text.BaseColor(255, 255, 255);
+                        var headingBackground = new iTextSharp.text.BaseColor(68, 34, 34);
+                        var headingTextColor = iTextSharp.text.BaseColor.White;
 
-                        AddHeading(table, $"Order Name - {model.OrderNo}", Style.Large, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, $"Order Name - {model.OrderNo}", Style.Large, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
-                        AddHeading(table, "Details".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Details".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         // The five cells in each detail pair follow the same order: label, value,
                         // spacer, label, value.
@@ -85,7 +85,7 @@ namespace ContractManager.Services.Exporters
                         AddText(table, null, colspan: 3);
                         AddText(table, null, colspan: 5);
 
-                        AddHeading(table, "Financial".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Financial".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "Fixed Price Cumulative :", Style.Bold);
                         AddText(table, PropertyHelper.FormatCurrency(model.FixedPriceCommulative));
@@ -102,7 +102,7 @@ namespace ContractManager.Services.Exporters
                         AddText(table, null, colspan: 3);
                         AddText(table, null, colspan: 5);
 
-                        AddHeading(table, "Limit Of Funds", Style.Small, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Limit Of Funds", Style.Small, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "Amount :", Style.Bold);
                         AddText(table, PropertyHelper.FormatCurrency(model.LimitofFundsAmount));
@@ -117,7 +117,7 @@ namespace ContractManager.Services.Exporters
 
                         // The Limit Of Funds section ends with its three-column filler and no
                         // extra blank row, so this heading follows straight on.
-                        AddHeading(table, "Decentralized Order".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Decentralized Order".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "Payment Office :", Style.Bold);
                         AddText(table, $"{model.PaymentOffice?.FirstName} {model.PaymentOffice?.LastName}");
@@ -128,17 +128,17 @@ namespace ContractManager.Services.Exporters
                         AddText(table, $"{model.ContractAdminBackup?.FirstName} {model.ContractAdminBackup?.LastName}");
                         AddText(table, null, colspan: 3);
 
-                        AddHeading(table, "Contracting Officer".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Contracting Officer".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "SNo.", Style.Bold);
                         AddText(table, "Name", Style.Bold, colspan: 4);
 
                         // Pairs each officer with its position so the serial number starts at 1,
                         // not 0. The name spans the other four columns.
-                        foreach (var i in model.ContractingOfficers.Select((value, index) => new { index, value }))
+                        foreach (var officer in model.ContractingOfficers.Select((value, index) => new { index, value }))
                         {
-                            AddNumber(table, i.index + 1);
-                            AddText(table, $"{i.value?.FirstName} {i.value?.LastName}", colspan: 4);
+                            AddNumber(table, officer.index + 1);
+                            AddText(table, $"{officer.value?.FirstName} {officer.value?.LastName}", colspan: 4);
                         }
 
                         // An empty list still prints the column header row, followed by one
@@ -148,15 +148,15 @@ namespace ContractManager.Services.Exporters
                             AddText(table, "No Data!", Style.Label, colspan: 5);
                         }
 
-                        AddHeading(table, "Account Manager".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Account Manager".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "SNo.", Style.Bold);
                         AddText(table, "Name", Style.Bold, colspan: 4);
 
-                        foreach (var i in model.AccountManagers.Select((value, index) => new { index, value }))
+                        foreach (var manager in model.AccountManagers.Select((value, index) => new { index, value }))
                         {
-                            AddNumber(table, i.index + 1);
-                            AddText(table, $"{i.value?.FirstName} {i.value?.LastName}", colspan: 4);
+                            AddNumber(table, manager.index + 1);
+                            AddText(table, $"{manager.value?.FirstName} {manager.value?.LastName}", colspan: 4);
                         }
 
                         if (!model.AccountManagers.Any())
@@ -164,7 +164,7 @@ namespace ContractManager.Services.Exporters
                             AddText(table, "No Data!", Style.Label, colspan: 5);
                         }
 
-                        AddHeading(table, "SECURITY".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "SECURITY".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         AddText(table, "Required", Style.Bold, colspan: 2);
                         // A null SecurityRequirements prints "No", the same as false.
@@ -172,7 +172,7 @@ namespace ContractManager.Services.Exporters
                         AddText(table, "Security Requirement Notes", Style.Bold, colspan: 2);
                         AddText(table, model.SecurityRequirementNotes, Style.Bold, colspan: 3);
 
-                        AddHeading(table, "Modifications".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: foreground, foreground: background);
+                        AddHeading(table, "Modifications".ToUpper(), Style.Medium, 5, alignment: HorizontalAlignment.Left, background: headingBackground, foreground: headingTextColor);
 
                         // The header uses three real columns plus a two-column blank so the row
                         // totals five cells.
@@ -181,13 +181,13 @@ namespace ContractManager.Services.Exporters
                         AddText(table, "Effective Date", Style.Bold);
                         AddText(table, null, colspan: 2);
 
-                        foreach (var i in model.OrderModifications.Select((value, index) => new { index, value }))
+                        foreach (var modification in model.OrderModifications.Select((value, index) => new { index, value }))
                         {
-                            AddNumber(table, i.index + 1);
+                            AddNumber(table, modification.index + 1);
                             // Unlike the person lists, each modification is used without a null
                             // check, so a null entry throws.
-                            AddText(table, i.value.ModificationNo);
-                            AddDate(table, i.value.EffactiveDate);
+                            AddText(table, modification.value.ModificationNo);
+                            AddDate(table, modification.value.EffactiveDate);
                             AddText(table, null, colspan: 2);
                         }
 

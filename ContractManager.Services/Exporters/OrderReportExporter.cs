@@ -95,8 +95,8 @@ namespace ContractManager.Services.Exporters {
                 SetValue(dataRow, 1, order.LimitofFundsPercent);
 
                 // Decentalized Order
-                var orderRow2 = HighlightedRow(index++);
-                SetValue(orderRow2, 0, $"Decentralized Order", Style.SubHeading);
+                var decentralizedOrderRow = HighlightedRow(index++);
+                SetValue(decentralizedOrderRow, 0, $"Decentralized Order", Style.SubHeading);
                 MergeCells(index - 1, index - 1, 0, 5);
                 dataRow = DataRow(index++);
                 SetValue(dataRow, 0, $"Payment Office", Style.Label);
@@ -110,21 +110,21 @@ namespace ContractManager.Services.Exporters {
                 var orderModificationHeaderRow = HighlightedRow(index++);
                 SetValue(orderModificationHeaderRow, 0, $"Modifications", Style.SubHeading);
                 MergeCells(index - 1, index - 1, 0, 5);
-                var orderModificationRow = HighlightedRow(index++);
-                SetValue(orderModificationRow, 0, $"SNo.", Style.Label);
-                SetValue(orderModificationRow, 1, $"Modification Number", Style.Label);
-                SetValue(orderModificationRow, 2, $"Effective Date", Style.Label);
+                var orderModificationColumnsRow = HighlightedRow(index++);
+                SetValue(orderModificationColumnsRow, 0, $"SNo.", Style.Label);
+                SetValue(orderModificationColumnsRow, 1, $"Modification Number", Style.Label);
+                SetValue(orderModificationColumnsRow, 2, $"Effective Date", Style.Label);
                 // Modifications appear in the order the collection returns them, one row each
                 // under the three-column header above.
                 foreach (var item in order.OrderModifications.Select((value, position) => new {index = position, value})) {
-                    var dataRow6 = DataRow(index++);
+                    var orderModificationBodyRow = DataRow(index++);
                     // Serial numbers are 1-based and count only modifications. For example, the
                     // third modification gets 3, whatever sheet row it lands on.
-                    SetValue(dataRow6, 0, item.index + 1);
-                    SetValue(dataRow6, 1, item.value.ModificationNo);
+                    SetValue(orderModificationBodyRow, 0, item.index + 1);
+                    SetValue(orderModificationBodyRow, 1, item.value.ModificationNo);
                     // Produces a flat list of physically completed orders with their program
                     // details: a header row, then one row per order.
-                    SetValue(dataRow6, 2, item.value.EffactiveDate);
+                    SetValue(orderModificationBodyRow, 2, item.value.EffactiveDate);
                 }
 
                 Workbook.Write(stream);

@@ -43,12 +43,12 @@ namespace ContractManager.Services.Exporters {
 
                 // Each result item is an order that carries its own Program. The position is
                 // captured here so the serial number does not depend on the sheet row.
-                foreach (var obj in result.Data.Select((value, position) => new { index = position, value })) {
-                    var program = obj.value.Program;
-                    var order = obj.value;
+                foreach (var entry in result.Data.Select((value, position) => new { index = position, value })) {
+                    var program = entry.value.Program;
+                    var order = entry.value;
                     var dataRow = DataRow(index++);
                     // Starts at 1. Sheet row 0 is the header, so item N sits on sheet row N.
-                    SetValue(dataRow, 0, obj.index + 1);
+                    SetValue(dataRow, 0, entry.index + 1);
                     SetValue(dataRow, 1, program.ProgramNumber);
                     SetValue(dataRow, 2, program.Name);
                     SetValue(dataRow, 3, program.PrimeContractNumber);

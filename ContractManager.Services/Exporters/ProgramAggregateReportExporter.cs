@@ -70,10 +70,10 @@ namespace ContractManager.Services.Exporters {
 
                 // SNo is the 1-based position in the list returned by the service, so rows follow
                 // the service's order.
-                foreach (var obj in items.Select((value, position) => new { index = position, value })) {
-                    var program = obj.value;
+                foreach (var entry in items.Select((value, position) => new { index = position, value })) {
+                    var program = entry.value;
                     var dataRow = DataRow(index++);
-                    SetValue(dataRow, 0, obj.index + 1);
+                    SetValue(dataRow, 0, entry.index + 1);
                     SetValue(dataRow, 1, program.ProgramNumber);
                     SetValue(dataRow, 2, program.Name);
                     SetValue(dataRow, 3, program.ContractType);
@@ -119,10 +119,10 @@ namespace ContractManager.Services.Exporters {
                 SetValue(commonHeaderRow, 9, $"Terms", Style.Text);
                 SetValue(commonHeaderRow, 10, $"Main Assignee", Style.Text);
 
-                foreach (var obj in items.Select((value, position) => new { index = position, value })) {
-                    var program = obj.value;
+                foreach (var entry in items.Select((value, position) => new { index = position, value })) {
+                    var program = entry.value;
                     var dataRow = DataRow(index++);
-                    SetValue(dataRow, 0, obj.index + 1);
+                    SetValue(dataRow, 0, entry.index + 1);
                     SetValue(dataRow, 1, program.ProgramNumber);
                     SetValue(dataRow, 2, program.Name);
                     SetValue(dataRow, 3, program.ContractType);      

@@ -54,8 +54,8 @@ namespace ContractManager.Services.Exporters
             var termAndCondition = _termAndConditionService.Get(new TermAndConditionQueryFilter { ProgramId = programId , ServerPaging = false});
             var showCauseCoreNotice = _causeCoreNoticeService.Get(programId);
             var history = _historyService.Get(new ProgramHistoryQueryFilter {ServerPaging = false, ProgramId = programId});
-            var contractorMod = _contractModService.Get(new ContractModQueryFilter { ProgramId = programId , ServerPaging = false });
-            using (var titleResult = new MemoryStream())
+            var contractMods = _contractModService.Get(new ContractModQueryFilter { ProgramId = programId , ServerPaging = false });
+            using (var stream = new MemoryStream())
             {
                 // Single row cursor for the whole sheet. Each HighlightedRow(i++) or DataRow(i++)
                 // builds the row at the current index and then advances it. Every section starts
@@ -442,7 +442,7 @@ namespace ContractManager.Services.Exporters
                 SetValue(termAndConditionHeadingRow, 2, "Description", Style.BoldUnderline);
                 SetValue(termAndConditionHeadingRow, 3, "Date", Style.BoldUnderline);
 
-                // termAndCondition, history and contractorMod come from their own services and are
+                // termAndCondition, history and contractMods come from their own services and are
                 // walked through their Data property. The other lists hang directly off
                 // programModel.
                 foreach (var termAndConditionModel in termAndCondition.Data.Select((value, index) => new { index, value }))
@@ -463,21 +463,21 @@ namespace ContractManager.Services.Exporters
                 SetValue(historyRow, 0, $"History", Style.BoldCenteredWithBorder);
                 MergeCells(i - 1, i - 1, 0, 5);
 
-                var historyRow1 = HighlightedRow(i++);
-                SetValue(historyRow1, 0, $"SNo.", Style.BoldUnderline);
-                SetValue(historyRow1, 1, "Date", Style.BoldUnderline);
-                SetValue(historyRow1, 2, "Description", Style.BoldUnderline);
-                SetValue(historyRow1, 3, "Last Modified By", Style.BoldUnderline);
+                var historyHeadingRow = HighlightedRow(i++);
+                SetValue(historyHeadingRow, 0, $"SNo.", Style.BoldUnderline);
+                SetValue(historyHeadingRow, 1, "Date", Style.BoldUnderline);
+                SetValue(historyHeadingRow, 2, "Description", Style.BoldUnderline);
+                SetValue(historyHeadingRow, 3, "Last Modified By", Style.BoldUnderline);
 
                 foreach (var programHistory in history.Data.Select((value, index) => new { index, value }))
                 {
-                    var historyRow2 = DataRow(i++);
-                    SetValue(historyRow2, 0, programHistory.index + 1, Style.DefaultWithBorder);
-                    SetValue(historyRow2, 1, programHistory.value.Date, DateTimeHelper.DateStringType.Medium, Style.DefaultWithBorder);
-                    SetValue(historyRow2, 2, programHistory.value.Discription, Style.DefaultWithBorder);
+                    var historyBodyRow = DataRow(i++);
+                    SetValue(historyBodyRow, 0, programHistory.index + 1, Style.DefaultWithBorder);
+                    SetValue(historyBodyRow, 1, programHistory.value.Date, DateTimeHelper.DateStringType.Medium, Style.DefaultWithBorder);
+                    SetValue(historyBodyRow, 2, programHistory.value.Discription, Style.DefaultWithBorder);
                     // LastModifiedBy is null-checked but its Contact is not. A null user gives " "
                     // in the cell, as with the payment office.
-                    SetValue(historyRow2, 3, $"{programHistory.value.LastModifiedBy?.Contact.FirstName} {programHistory.value.LastModifiedBy?.Contact.LastName}", Style.DefaultWithBorder);
+                    SetValue(historyBodyRow, 3, $"{programHistory.value.LastModifiedBy?.Contact.FirstName} {programHistory.value.LastModifiedBy?.Contact.LastName}", Style.DefaultWithBorder);
                 }
 
                 i++;
@@ -521,13 +521,13 @@ namespace ContractManager.Services.Exporters
 
                 // Rows are written in the order the contract mod service returns them. The serial
                 // number reflects that order, not the mod number.
-                foreach (var contractMods in contractorMod.Data.Select((value, index) => new { index, value }))
+                foreach (var contractMod in contractMods.Data.Select((value, index) => new { index, value }))
                 {
-                    var contractModsHeadingRow1 = DataRow(i++);
-                    SetValue(contractModsHeadingRow1, 0, contractMods.index + 1, Style.DefaultWithBorder);
-                    SetValue(contractModsHeadingRow1, 1, contractMods.value.ContractModNumber, Style.DefaultWithBorder);
-                    SetValue(contractModsHeadingRow1, 2, contractMods.value.ChangeType?.Name, Style.DefaultWithBorder);
-                    SetValue(contractModsHeadingRow1, 3, contractMods.value.EffectiveDate, DateTimeHelper.DateStringType.Medium, Style.DefaultWithBorder);
+                    var contractModsBodyRow = DataRow(i++);
+                    SetValue(contractModsBodyRow, 0, contractMod.index + 1, Style.DefaultWithBorder);
+                    SetValue(contractModsBodyRow, 1, contractMod.value.ContractModNumber, Style.DefaultWithBorder);
+                    SetValue(contractModsBodyRow, 2, contractMod.value.ChangeType?.Name, Style.DefaultWithBorder);
+                    SetValue(contractModsBodyRow, 3, contractMod.value.EffectiveDate, DateTimeHelper.DateStringType.Medium, Style.DefaultWithBorder);
                 }
                 i++;
                 MergeCells(i - 1, i - 1, 0, 5);
@@ -563,8 +563,8 @@ namespace ContractManager.Services.Exporters
 
                 // The workbook is written in full into the stream only after every section has
                 // been laid out. Cell writes have no effect on the stream until this point.
-                Workbook.Write(titleResult);
-                return new MemoryStream(titleResult.ToArray());
+                Workbook.Write(stream);
+                return new MemoryStream(stream.ToArray());
             }
         }
         #endregion

@@ -35,9 +35,9 @@ namespace ContractManager.Services.Exporters
                 // so one title spans the Original and Current sub-headers below it.
                 MergeCells(i - 1, i - 1, 2, 3);
                 SetValue(headerrow, 4, "Current Obligated Funds", Style.TableHeader);
-                var headerrow2 = HighlightedRow(i++);
-                SetValue(headerrow2, 2, "Original", Style.TableHeader);
-                SetValue(headerrow2, 3, "Current", Style.TableHeader);
+                var subHeaderRow = HighlightedRow(i++);
+                SetValue(subHeaderRow, 2, "Original", Style.TableHeader);
+                SetValue(subHeaderRow, 3, "Current", Style.TableHeader);
 
                 foreach (var item in page.Data.Select((value, index) => new { index, value })) 
                 {

@@ -50,7 +50,7 @@ namespace ContractManager.Services.Exporters
                 };
 
                 PdfHelper.AddHeading(headerTable, "Contract Brief - Part 2", PdfHelper.Style.SubTitle);
-                PdfHelper.AddHeading(headerTable, "Summary Of Contract Modifications", PdfHelper.Style.SubTitle, 1, PdfHelper.HorizontalAlignment.Left, new BaseColor(255, 255, 255));
+                PdfHelper.AddHeading(headerTable, "Summary Of Contract Modifications", PdfHelper.Style.SubTitle, 1, PdfHelper.HorizontalAlignment.Left, BaseColor.White);
 
                 doc.Add(headerTable);
 
@@ -86,14 +86,14 @@ namespace ContractManager.Services.Exporters
                 // Orders always start on a fresh page after the program summary.
                 doc.NewPage();
 
-                int temp = 0;
+                int parsedNumber = 0;
                 var highlightedCellBackgroundColor = new BaseColor(153, 204, 255);
 
                 // Numeric order numbers sort by value, so "2" comes before "10". Any value that
                 // does not parse sorts first as int.MinValue, and OrderBy keeps those in their
-                // original relative order. The shared temp variable is only scratch space for
+                // original relative order. The shared parsedNumber variable is only scratch space for
                 // TryParse.
-                foreach (var x in reportModel.Orders.OrderBy(e => int.TryParse(e.OrderNo, out temp) ? temp : int.MinValue))
+                foreach (var order in reportModel.Orders.OrderBy(e => int.TryParse(e.OrderNo, out parsedNumber) ? parsedNumber : int.MinValue))
                 {
                     var table = new PdfPTable(6)
                     {
@@ -101,13 +101,12 @@ namespace ContractManager.Services.Exporters
                     };
 
                     PdfHelper.AddText(table, "Ordernum", PdfHelper.Style.Regular, 1, PdfHelper.HorizontalAlignment.Center, highlightedCellBackgroundColor);
-                    PdfHelper.AddText(table, x.OrderNo, PdfHelper.Style.Regular, 2, PdfHelper.HorizontalAlignment.Center);
+                    PdfHelper.AddText(table, order.OrderNo, PdfHelper.Style.Regular, 2, PdfHelper.HorizontalAlignment.Center);
 
                     // The label and order number fill 3 of the 6 columns. This borderless cell
                     // spanning 3 completes the row, because iTextSharp does not render a row that
                     // is left incomplete.
-                    var emptyCellTemp = new PdfPCell() { Colspan = 3, Border = 0 };
-                    table.AddCell(emptyCellTemp);
+                    table.AddCell(new PdfPCell() { Colspan = 3, Border = Rectangle.NO_BORDER });
 
                     doc.Add(table);
 
@@ -128,11 +127,11 @@ namespace ContractManager.Services.Exporters
                     PdfHelper.AddText(tableOrdMod, "Total Amount", PdfHelper.Style.Regular, 1, PdfHelper.HorizontalAlignment.Center, highlightedCellBackgroundColor);
                     PdfHelper.AddText(tableOrdMod, "Description", PdfHelper.Style.Regular, 2, PdfHelper.HorizontalAlignment.Center, highlightedCellBackgroundColor);
 
-                    if (x.OrderModifications.Any())
+                    if (order.OrderModifications.Any())
                     {
                         // Modifications use the same ordering rule as orders: numeric values by
                         // value, unparsable ones first.
-                        foreach (var mod in x.OrderModifications.OrderBy(e => int.TryParse(e.ModificationNo, out temp) ? temp : int.MinValue))
+                        foreach (var mod in order.OrderModifications.OrderBy(e => int.TryParse(e.ModificationNo, out parsedNumber) ? parsedNumber : int.MinValue))
                         {
                             PdfHelper.AddText(tableOrdMod, mod.ModificationNo, PdfHelper.Style.Regular, 1,
                                 PdfHelper.HorizontalAlignment.Center);
@@ -159,22 +158,20 @@ namespace ContractManager.Services.Exporters
                         // columns, which is 12. This keeps each cumulative figure under its amount
                         // column. The cumulative values come from the order itself, not from
                         // summing the rows above.
-                        var emptyCellForOrdMod = new PdfPCell() { Colspan = 5, Border = 0 };
                         var cellBackgroundColor = new BaseColor(230, 223, 223);
-                        tableOrdMod.AddCell(emptyCellForOrdMod);
-                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(x.ObligatedAmount), PdfHelper.Style.Regular, 1,
+                        tableOrdMod.AddCell(new PdfPCell() { Colspan = 5, Border = Rectangle.NO_BORDER });
+                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(order.ObligatedAmount), PdfHelper.Style.Regular, 1,
                             PdfHelper.HorizontalAlignment.Left, cellBackgroundColor);
-                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(x.FixedPriceCommulative), PdfHelper.Style.Regular, 1,
+                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(order.FixedPriceCommulative), PdfHelper.Style.Regular, 1,
                             PdfHelper.HorizontalAlignment.Left, cellBackgroundColor);
-                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(x.CostCommulative), PdfHelper.Style.Regular, 1,
+                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(order.CostCommulative), PdfHelper.Style.Regular, 1,
                             PdfHelper.HorizontalAlignment.Left, cellBackgroundColor);
-                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(x.FeeCommulative), PdfHelper.Style.Regular, 1,
+                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(order.FeeCommulative), PdfHelper.Style.Regular, 1,
                             PdfHelper.HorizontalAlignment.Left, cellBackgroundColor);
-                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(x.TotalCommulative), PdfHelper.Style.Regular, 1,
+                        PdfHelper.AddText(tableOrdMod, PropertyHelper.FormatCurrency(order.TotalCommulative), PdfHelper.Style.Regular, 1,
                             PdfHelper.HorizontalAlignment.Left, cellBackgroundColor);
 
-                        var emptyCellTemp1 = new PdfPCell() { Colspan = 2, Border = 0 };
-                        tableOrdMod.AddCell(emptyCellTemp1);
+                        tableOrdMod.AddCell(new PdfPCell() { Colspan = 2, Border = Rectangle.NO_BORDER });
                     }
                     else
                     {
@@ -251,7 +248,7 @@ namespace ContractManager.Services.Exporters
                     // Standard Helvetica with CP1252 encoding is used and not embedded. The same
                     // font object is used by both the footer text and the count placeholder, so
                     // their widths stay consistent.
-                    _bf = BaseFont.CreateFont("Helvetica", BaseFont.CP1252, false);
+                    _bf = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.CP1252, false);
                     _cb = writer.DirectContent;
                     // This 50 by 50 placeholder holds the total page count, which is unknown until
                     // the document closes. It must exist before the first OnEndPage references it.
@@ -269,34 +266,34 @@ namespace ContractManager.Services.Exporters
             {
                 base.OnEndPage(writer, document);
 
-                var pageN = writer.PageNumber;
+                var pageNumber = writer.PageNumber;
 
-                var text = "Page #" + pageN + " of ";
+                var pageLabel = "Page #" + pageNumber + " of ";
 
                 var pageSize = document.PageSize;
 
                 // This is the width of "Page #n of " at 8 points, used to place the count
                 // placeholder directly after it.
-                var len = _bf.GetWidthPoint(text, 8);
+                var pageLabelWidth = _bf.GetWidthPoint(pageLabel, 8);
 
-                var len2 = _bf.GetWidthPoint(this.ProgramName, 8);
+                var programNameWidth = _bf.GetWidthPoint(this.ProgramName, 8);
 
                 _cb.BeginText();
                 _cb.SetFontAndSize(_bf, 8);
                 _cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Print Date :" + string.Format("{0:D}", _printTime), pageSize.GetLeft(40), pageSize.GetBottom(40), 0);
                 _cb.EndText();
-                var adjust = 250;
+                var xColumnPosition = 250;
                 _cb.BeginText();
                 _cb.SetFontAndSize(_bf, 8);
                 // The page label starts 250 points left of the right edge and is pushed further
                 // right by the width of the program name. A longer name therefore moves the page
                 // label, and the placeholder after it, to the right.
-                _cb.SetTextMatrix(pageSize.GetRight(adjust) + len2, pageSize.GetBottom(40));
-                _cb.ShowText(text);
+                _cb.SetTextMatrix(pageSize.GetRight(xColumnPosition) + programNameWidth, pageSize.GetBottom(40));
+                _cb.ShowText(pageLabel);
                 _cb.EndText();
                 // The count placeholder is placed right after the "Page #n of " text, so its x
-                // offset adds that text's width (len) to the shift used on the text itself.
-                _cb.AddTemplate(_template, pageSize.GetRight(adjust) + len + len2, pageSize.GetBottom(40));
+                // offset adds that text's width (pageLabelWidth) to the shift used on the text itself.
+                _cb.AddTemplate(_template, pageSize.GetRight(xColumnPosition) + pageLabelWidth + programNameWidth, pageSize.GetBottom(40));
                 _cb.BeginText();
                 _cb.SetFontAndSize(_bf, 8);
                 _cb.ShowTextAligned(PdfContentByte.ALIGN_LEFT, "Program Number:" + this.ProgramNumber, pageSize.GetLeft(40), pageSize.GetBottom(20), 0);

@@ -111,61 +111,58 @@ namespace ContractManager.Services.Exporters
                 // The order and modification details form a nested four-column table. Its title
                 // spans all 4 columns, then there is a row of four headers and a row of four
                 // values.
-                PdfPTable nestedTable = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable, "Briefed Thorough", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Left, null, 15);
-                PdfHelper.AddText(nestedTable, "DOTO Number", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable, "DOTO Effective Date", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable, "MOD Number", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable, "MOD Effective Date", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable briefedThroughTable = new PdfPTable(4);
+                PdfHelper.AddText(briefedThroughTable, "Briefed Thorough", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Left, null, 15);
+                PdfHelper.AddText(briefedThroughTable, "DOTO Number", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(briefedThroughTable, "DOTO Effective Date", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(briefedThroughTable, "MOD Number", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(briefedThroughTable, "MOD Effective Date", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // When a recent modification exists, its parent order supplies the order number,
                 // so the order always matches the modification. Only without a modification does
                 // RecentOrder apply. If both are null, the cell gets a null value.
-                PdfHelper.AddText(nestedTable, report.RecentOrderModification != null ? report.RecentOrderModification.Order.OrderNo : report.RecentOrder?.OrderNo, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(briefedThroughTable, report.RecentOrderModification != null ? report.RecentOrderModification.Order.OrderNo : report.RecentOrder?.OrderNo, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The effective date follows the same rule as the order number above, so both
                 // cells always describe the same order.
-                PdfHelper.AddDate(nestedTable, report.RecentOrderModification != null ? report.RecentOrderModification.Order.EffactiveDate : report.RecentOrder?.EffactiveDate, 1);
+                PdfHelper.AddDate(briefedThroughTable, report.RecentOrderModification != null ? report.RecentOrderModification.Order.EffactiveDate : report.RecentOrder?.EffactiveDate, 1);
                 // Without a modification, these two cells receive null, while the order cells can
                 // still show RecentOrder.
-                PdfHelper.AddText(nestedTable, report.RecentOrderModification?.ModificationNo, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddDate(nestedTable, report.RecentOrderModification?.EffactiveDate, 1);
+                PdfHelper.AddText(briefedThroughTable, report.RecentOrderModification?.ModificationNo, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddDate(briefedThroughTable, report.RecentOrderModification?.EffactiveDate, 1);
                 // Colspan 3 fills the rest of the row after the number and label cells (1 + 1 + 3
                 // = 5).
-                PdfPCell cell7 = new PdfPCell(nestedTable) { Colspan = 3 };
-                table.AddCell(cell7);
+                table.AddCell(new PdfPCell(briefedThroughTable) { Colspan = 3 });
                 PdfHelper.AddText(table, "4.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Contract Type:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, report.ContractType, PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "5.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Item 5 has no label cell in the main table. Its labels sit inside this nested
                 // table, each with a 1 + 3 label/value split.
-                PdfPTable nestedTable1 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable1, "Estimated Cost:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, PropertyHelper.FormatCurrency(report.EstimatedCost), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, "Estimated Fee", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, PropertyHelper.FormatCurrency(report.EstimatedFee), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, "Estimated Fixed/NTE Amount:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, PropertyHelper.FormatCurrency(report.EstimatedFixed), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, "Total Price:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable1, PropertyHelper.FormatCurrency(report.TotalPrice), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable estimatesTable = new PdfPTable(4);
+                PdfHelper.AddText(estimatesTable, "Estimated Cost:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, PropertyHelper.FormatCurrency(report.EstimatedCost), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, "Estimated Fee", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, PropertyHelper.FormatCurrency(report.EstimatedFee), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, "Estimated Fixed/NTE Amount:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, PropertyHelper.FormatCurrency(report.EstimatedFixed), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, "Total Price:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(estimatesTable, PropertyHelper.FormatCurrency(report.TotalPrice), PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Colspan 4 fills the row after the single number cell (1 + 4 = 5).
-                PdfPCell cell10 = new PdfPCell(nestedTable1) { Colspan = 4 };
-                table.AddCell(cell10);
+                table.AddCell(new PdfPCell(estimatesTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "6.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Period of Performance:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
 
                 // The blank middle column separates the start and end dates. The headers and dates
                 // each take 2 + 1 + 2 = 5 columns.
-                PdfPTable nestedTable4 = new PdfPTable(5);
-                PdfHelper.AddText(nestedTable4, "MaxTerm Start Date", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable4, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable4, "MaxTerm End Date", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddDate(nestedTable4, report.MaxTermStartDate, 2);
-                PdfHelper.AddText(nestedTable4, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddDate(nestedTable4, report.MaxTermEndDate, 2);
+                PdfPTable periodOfPerformanceTable = new PdfPTable(5);
+                PdfHelper.AddText(periodOfPerformanceTable, "MaxTerm Start Date", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(periodOfPerformanceTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(periodOfPerformanceTable, "MaxTerm End Date", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddDate(periodOfPerformanceTable, report.MaxTermStartDate, 2);
+                PdfHelper.AddText(periodOfPerformanceTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddDate(periodOfPerformanceTable, report.MaxTermEndDate, 2);
                 // Colspan 3 fills the row after the number and label cells (1 + 1 + 3 = 5).
-                PdfPCell cell13 = new PdfPCell(nestedTable4) { Colspan = 3 };
-                table.AddCell(cell13);
+                table.AddCell(new PdfPCell(periodOfPerformanceTable) { Colspan = 3 });
 
                 PdfHelper.AddText(table, "7.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Is this a Sub Contract:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
@@ -182,19 +179,18 @@ namespace ContractManager.Services.Exporters
 
                 // The last column of each row is an empty cell, so the three contact fields in the
                 // nested table sit left-aligned.
-                PdfPTable nestedTable6 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable6, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable6, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable primeContractorContactTable = new PdfPTable(4);
+                PdfHelper.AddText(primeContractorContactTable, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(primeContractorContactTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Colspan 3 follows the blank number cell and the "Point of Contact:" label (1 + 1
                 // + 3 = 5).
-                PdfPCell cell20 = new PdfPCell(nestedTable6) { Colspan = 3 };
-                table.AddCell(cell20);
+                table.AddCell(new PdfPCell(primeContractorContactTable) { Colspan = 3 });
 
                 // This second "Contract Type:" row repeats report.ContractType under item 8, using
                 // the same 1 + 1 + 3 layout as item 4.
@@ -205,65 +201,61 @@ namespace ContractManager.Services.Exporters
                 PdfHelper.AddText(table, "9.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The six-column table holds the agency label and value (2 + 4), then the contact
                 // label (2) and the contact grid (4).
-                PdfPTable nestedTable7 = new PdfPTable(6);
-                PdfHelper.AddText(nestedTable7, "Acquisition Agency:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable7, "TBD", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable7, "Point of Contact:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable acquisitionAgencyTable = new PdfPTable(6);
+                PdfHelper.AddText(acquisitionAgencyTable, "Acquisition Agency:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyTable, "TBD", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyTable, "Point of Contact:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
 
-                PdfPTable nestedTable8 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable8, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable8, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                // Colspan 4 fills the row of nestedTable7 after its two-column "Point of Contact:"
+                PdfPTable acquisitionAgencyContactTable = new PdfPTable(4);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(acquisitionAgencyContactTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                // Colspan 4 fills the row of acquisitionAgencyTable after its two-column "Point of Contact:"
                 // label (2 + 4 = 6).
-                PdfPCell cell25 = new PdfPCell(nestedTable8) { Colspan = 4 };
-                nestedTable7.AddCell(cell25);
+                acquisitionAgencyTable.AddCell(new PdfPCell(acquisitionAgencyContactTable) { Colspan = 4 });
                 // Colspan 4 fills the main row after the number cell (1 + 4 = 5).
-                PdfPCell cell26 = new PdfPCell(nestedTable7) { Colspan = 4 };
-                table.AddCell(cell26);
+                table.AddCell(new PdfPCell(acquisitionAgencyTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "10.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Each six-column row here is a 2-column label followed by four one-column cells,
                 // the last of them empty.
-                PdfPTable nestedTable9 = new PdfPTable(6);
-                PdfHelper.AddText(nestedTable9, "Administrator Contract Office:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "Point of Contact:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable9, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell33 = new PdfPCell(nestedTable9) { Colspan = 4 };
-                table.AddCell(cell33);
+                PdfPTable administratorContractOfficeTable = new PdfPTable(6);
+                PdfHelper.AddText(administratorContractOfficeTable, "Administrator Contract Office:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "Phone", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "Company", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "Address", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "Point of Contact:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(administratorContractOfficeTable, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(administratorContractOfficeTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "11.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Procurement Regulations:", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
 
                 // The four regulation headers appear in the same order as the Yes/No answers
                 // below. Reordering one without the other pairs the wrong answer with a header.
-                PdfPTable nestedTable10 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable10, "FAR", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable10, "DFAR", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable10, "NASA", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable10, "Other", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable procurementRegulationsTable = new PdfPTable(4);
+                PdfHelper.AddText(procurementRegulationsTable, "FAR", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, "DFAR", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, "NASA", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, "Other", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The regulation name is upper-cased and must equal the text exactly. "far" counts
                 // as FAR, but "FAR Part 15" does not.
-                PdfHelper.AddText(nestedTable10, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("FAR")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("FAR")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Both spellings, "DFAR" and "DFARS", count as the DFAR regulation.
-                PdfHelper.AddText(nestedTable10, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("DFAR") || p.Regulation.Name.ToUpper().Equals("DFARS")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable10, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("NASA")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("DFAR") || p.Regulation.Name.ToUpper().Equals("DFARS")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(procurementRegulationsTable, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("NASA")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // This is true only when a regulation is literally named "Other". It is not a
                 // catch-all for names that match none of the three columns above.
-                PdfHelper.AddText(nestedTable10, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("OTHER")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell36 = new PdfPCell(nestedTable10) { Colspan = 3 };
-                table.AddCell(cell36);
+                PdfHelper.AddText(procurementRegulationsTable, report.ProcurmentRegulations.Any(p => p.Regulation.Name.ToUpper().Equals("OTHER")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(procurementRegulationsTable) { Colspan = 3 });
 
                 PdfHelper.AddText(table, "12.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The CAS heading row adds up to 1 + 2 + 2 = 5.
@@ -272,49 +264,47 @@ namespace ContractManager.Services.Exporters
                 PdfHelper.AddText(table, string.Empty, PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The six clause headers are matched one for one by the six Yes/No cells below, in
                 // the same order.
-                PdfPTable nestedTable12 = new PdfPTable(6);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-1", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-2", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-3", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-4", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-5", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, "FAR 52.230-6", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable casClausesTable = new PdfPTable(6);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-1", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-2", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-3", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-4", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-5", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, "FAR 52.230-6", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
 
                 // Clause checks use Contains, not Equals, so the clause number can appear anywhere
                 // in an upper-cased term name. "FAR 52.230-1" also matches a term named "FAR
                 // 52.230-10", so this cell reads Yes for it too.
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-1")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-2")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-3")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-4")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-5")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable12, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-6")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-1")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-2")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-3")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-4")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-5")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(casClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.230-6")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Colspan 4 fills the row after the blank number cell (1 + 4 = 5).
-                PdfPCell cell45 = new PdfPCell(nestedTable12) { Colspan = 4 };
-                table.AddCell(cell45);
+                table.AddCell(new PdfPCell(casClausesTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "13.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The eight-column layout pairs each 3-column clause label with a 5-column answer.
                 // The header rows use 4 + 4, 3 + 5 and a full 8-column spacer.
-                PdfPTable nestedTable13 = new PdfPTable(8);
-                PdfHelper.AddText(nestedTable13, "Truth in Negotiations Act(TINA)", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "Identify the CAS Clauses Contained in the Contract", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "Truth in Negotiations Act(TINA) Clauses", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, string.Empty, PdfHelper.Style.Normal, 8, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "FAR 52.215-22(FAR 52.215-10, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable tinaClausesTable = new PdfPTable(8);
+                PdfHelper.AddText(tinaClausesTable, "Truth in Negotiations Act(TINA)", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "Identify the CAS Clauses Contained in the Contract", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "Truth in Negotiations Act(TINA) Clauses", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, string.Empty, PdfHelper.Style.Normal, 8, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "FAR 52.215-22(FAR 52.215-10, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Each TINA row accepts either the older or the newer clause number from its
                 // label. Either one, or both, gives Yes.
-                PdfHelper.AddText(nestedTable13, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-10") || t.Term.Name.ToUpper().Contains("FAR 52.215-22")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "FAR 52.215-23(FAR 52.215-11, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-11") || t.Term.Name.ToUpper().Contains("FAR 52.215-23")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "FAR 52.215-24(FAR 52.215-12, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-12") || t.Term.Name.ToUpper().Contains("FAR 52.215-24")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, "FAR 52.215-25(FAR 52.215-13, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable13, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-13") || t.Term.Name.ToUpper().Contains("FAR 52.215-25")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-10") || t.Term.Name.ToUpper().Contains("FAR 52.215-22")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "FAR 52.215-23(FAR 52.215-11, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-11") || t.Term.Name.ToUpper().Contains("FAR 52.215-23")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "FAR 52.215-24(FAR 52.215-12, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-12") || t.Term.Name.ToUpper().Contains("FAR 52.215-24")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, "FAR 52.215-25(FAR 52.215-13, Effective 10/10/97)", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(tinaClausesTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR 52.215-13") || t.Term.Name.ToUpper().Contains("FAR 52.215-25")) ? "Yes" : "No", PdfHelper.Style.Normal, 5, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Colspan 4 fills the main row after the number cell (1 + 4 = 5).
-                PdfPCell cell50 = new PdfPCell(nestedTable13) { Colspan = 4 };
-                table.AddCell(cell50);
+                table.AddCell(new PdfPCell(tinaClausesTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "14.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Brief Statement Of Scope Of Work:", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 15);
@@ -323,16 +313,15 @@ namespace ContractManager.Services.Exporters
                 PdfHelper.AddHeading(table, "B. Contract Clauses and Special Provisions", PdfHelper.Style.Bold, 5, PdfHelper.HorizontalAlignment.Center);
                 PdfHelper.AddText(table, "15.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
 
-                PdfPTable nestedTable14 = new PdfPTable(6);
-                PdfHelper.AddText(nestedTable14, "Identify other special provisions/limitation specified in contract", PdfHelper.Style.Normal, 6, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable specialProvisionsTable = new PdfPTable(6);
+                PdfHelper.AddText(specialProvisionsTable, "Identify other special provisions/limitation specified in contract", PdfHelper.Style.Normal, 6, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Both names use null-conditional access. A missing PaymentOffice gives "Payment
                 // Office(s): " with blanks and no exception.
-                PdfHelper.AddText(nestedTable14, $"Payment Office(s):{report.PaymentOffice?.FirstName} {report.PaymentOffice?.LastName}", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 40);
+                PdfHelper.AddText(specialProvisionsTable, $"Payment Office(s):{report.PaymentOffice?.FirstName} {report.PaymentOffice?.LastName}", PdfHelper.Style.Normal, 2, PdfHelper.HorizontalAlignment.Center, null, 40);
                 // The taller cells in this row (40 instead of 15) leave room for free text that
                 // runs over several lines.
-                PdfHelper.AddText(nestedTable14, $"Special Billing Provisions:{report.SpecialBillingProvisions}", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 40);
-                PdfPCell cell53 = new PdfPCell(nestedTable14) { Colspan = 4 };
-                table.AddCell(cell53);
+                PdfHelper.AddText(specialProvisionsTable, $"Special Billing Provisions:{report.SpecialBillingProvisions}", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 40);
+                table.AddCell(new PdfPCell(specialProvisionsTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "16.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The item number and the 4-column text fill the row on their own, with no answer
@@ -344,66 +333,59 @@ namespace ContractManager.Services.Exporters
                 PdfHelper.AddText(table, "If this is a cost sharing contract ,identify the terms of cost sharing arrangement.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "18.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable15 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable15, "Does the contract contain a level of effort clause?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable levelOfEffortTable = new PdfPTable(4);
+                PdfHelper.AddText(levelOfEffortTable, "Does the contract contain a level of effort clause?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // This Yes/No depends on a term name that contains this exact upper-cased phrase,
                 // spelling included. A term spelled any other way reads No.
-                PdfHelper.AddText(nestedTable15, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("LAVEL OF EFFORT (IDENTIFY LIMITATIONS)")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable15, "If yes identify the limitation specified in contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable15, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell59 = new PdfPCell(nestedTable15) { Colspan = 4 };
-                table.AddCell(cell59);
+                PdfHelper.AddText(levelOfEffortTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("LAVEL OF EFFORT (IDENTIFY LIMITATIONS)")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(levelOfEffortTable, "If yes identify the limitation specified in contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(levelOfEffortTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(levelOfEffortTable) { Colspan = 4 });
 
                 PdfHelper.AddText(table, "19.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable16 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable16, "Does the contract ceilings on the indirect rates?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable16, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable16, "If yes identify the ceilings rates(attach relevant portion of contract).", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable16, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell61 = new PdfPCell(nestedTable16) { Colspan = 4 };
-                table.AddCell(cell61);
+                PdfPTable indirectRateCeilingsTable = new PdfPTable(4);
+                PdfHelper.AddText(indirectRateCeilingsTable, "Does the contract ceilings on the indirect rates?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(indirectRateCeilingsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(indirectRateCeilingsTable, "If yes identify the ceilings rates(attach relevant portion of contract).", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(indirectRateCeilingsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(indirectRateCeilingsTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "20.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
 
-                PdfPTable nestedTable17 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable17, "Is facilities Capital cost of Money(FCCOM) allowable on this contract?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable fccomTable = new PdfPTable(4);
+                PdfHelper.AddText(fccomTable, "Is facilities Capital cost of Money(FCCOM) allowable on this contract?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // Yes only when a term name contains "FCCOM ALLOWED". The clause line below is
                 // static text and is not checked against the terms.
-                PdfHelper.AddText(nestedTable17, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FCCOM ALLOWED")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable17, "FAR 52.215-30(FAR 52.215-16, Effective 10/17/97)", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell64 = new PdfPCell(nestedTable17) { Colspan = 4 };
-                table.AddCell(cell64);
+                PdfHelper.AddText(fccomTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FCCOM ALLOWED")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(fccomTable, "FAR 52.215-30(FAR 52.215-16, Effective 10/17/97)", PdfHelper.Style.Normal, 4, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(fccomTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "21.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable18 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable18, "Does this contract contain the FAR Penalty Clause(52.242-3)?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfPTable penaltyClauseTable = new PdfPTable(4);
+                PdfHelper.AddText(penaltyClauseTable, "Does this contract contain the FAR Penalty Clause(52.242-3)?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 // The phrase must match, parentheses and spacing included, for example "FAR
                 // Penalty Clause (52.242-3)". Other wording of the same clause reads No.
-                PdfHelper.AddText(nestedTable18, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR PENALTY CLAUSE (52.242-3)")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell66 = new PdfPCell(nestedTable18) { Colspan = 4 };
-                table.AddCell(cell66);
+                PdfHelper.AddText(penaltyClauseTable, report.TermAndConditions.Any(t => t.Term.Name.ToUpper().Contains("FAR PENALTY CLAUSE (52.242-3)")) ? "Yes" : "No", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(penaltyClauseTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "22.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable19 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable19, "Does the contract contain precontract or cost allow ability restrictions?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable19, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable19, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable19, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell68 = new PdfPCell(nestedTable19) { Colspan = 4 };
-                table.AddCell(cell68);
+                PdfPTable precontractCostsTable = new PdfPTable(4);
+                PdfHelper.AddText(precontractCostsTable, "Does the contract contain precontract or cost allow ability restrictions?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(precontractCostsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(precontractCostsTable, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(precontractCostsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(precontractCostsTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "23.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable20 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable20, "Does contract contain special overtime restriction requirements?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable20, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable20, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable20, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell70 = new PdfPCell(nestedTable20) { Colspan = 4 };
-                table.AddCell(cell70);
+                PdfPTable overtimeRestrictionsTable = new PdfPTable(4);
+                PdfHelper.AddText(overtimeRestrictionsTable, "Does contract contain special overtime restriction requirements?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(overtimeRestrictionsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(overtimeRestrictionsTable, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(overtimeRestrictionsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(overtimeRestrictionsTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "24.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPTable nestedTable21 = new PdfPTable(4);
-                PdfHelper.AddText(nestedTable21, "Does contract contain restriction or special requirements for subcontracts?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable21, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable21, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfHelper.AddText(nestedTable21, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
-                PdfPCell cell72 = new PdfPCell(nestedTable21) { Colspan = 4 };
-                table.AddCell(cell72);
+                PdfPTable subcontractRestrictionsTable = new PdfPTable(4);
+                PdfHelper.AddText(subcontractRestrictionsTable, "Does contract contain restriction or special requirements for subcontracts?", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(subcontractRestrictionsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(subcontractRestrictionsTable, "If yes identify the relevant portions of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
+                PdfHelper.AddText(subcontractRestrictionsTable, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
+                table.AddCell(new PdfPCell(subcontractRestrictionsTable) { Colspan = 4 });
                 PdfHelper.AddText(table, "25.", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "Identify any costs made specifically by the terms of contract.", PdfHelper.Style.Normal, 3, PdfHelper.HorizontalAlignment.Center, null, 15);
                 PdfHelper.AddText(table, "TBD", PdfHelper.Style.Normal, 1, PdfHelper.HorizontalAlignment.Center, null, 15);

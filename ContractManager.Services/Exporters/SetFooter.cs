@@ -61,14 +61,14 @@ namespace ContractManager.Services.Exporters
             base.OnEndPage(writer, document);
 
             // Current page number while the page is being completed.
-            int pageN = writer.PageNumber;
-            String text = "Page #" + pageN + " of ";
+            int pageNumber = writer.PageNumber;
+            String pageLabel = "Page #" + pageNumber + " of ";
             iTextSharp.text.Rectangle pageSize = document.PageSize;
 
             // Text widths are measured at the same 8pt size used to draw, so the placeholder sits
             // right after the visible text.
-            float len = this._bf.GetWidthPoint(text, 8);
-            float len2 = _bf.GetWidthPoint(ProgramName, 8);
+            float pageLabelWidth = this._bf.GetWidthPoint(pageLabel, 8);
+            float programNameWidth = _bf.GetWidthPoint(ProgramName, 8);
 
             this._cb.BeginText();
             this._cb.SetFontAndSize(this._bf, 8);
@@ -76,17 +76,17 @@ namespace ContractManager.Services.Exporters
             this._cb.EndText();
 
             // The page label starts 250pt in from the right edge, shifted by the width of
-            // ProgramName. On a 595pt wide page that is 345 + len2.
+            // ProgramName. On a 595pt wide page that is 345 + programNameWidth.
             int xColumnPosition = 250;
             this._cb.BeginText();
             this._cb.SetFontAndSize(this._bf, 8);
-            this._cb.SetTextMatrix(pageSize.GetRight(xColumnPosition) + len2, pageSize.GetBottom(40));
-            this._cb.ShowText(text);
+            this._cb.SetTextMatrix(pageSize.GetRight(xColumnPosition) + programNameWidth, pageSize.GetBottom(40));
+            this._cb.ShowText(pageLabel);
 
             this._cb.EndText();
             // The shared template goes right after "Page #n of ", so each page later shows the
             // same total.
-            this._cb.AddTemplate(this._template, (pageSize.GetRight(xColumnPosition) + len + len2), pageSize.GetBottom(40));
+            this._cb.AddTemplate(this._template, (pageSize.GetRight(xColumnPosition) + pageLabelWidth + programNameWidth), pageSize.GetBottom(40));
 
             this._cb.BeginText();
             this._cb.SetFontAndSize(this._bf, 8);

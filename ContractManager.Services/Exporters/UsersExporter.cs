@@ -52,13 +52,13 @@ namespace ContractManager.Services.Exporters
 
                 // The index is carried along only to number rows. SNo is 1-based, so the first
                 // user gets 1.
-                foreach (var p in data.Data.Select((value, index) => new { index, value }))
+                foreach (var entry in data.Data.Select((value, index) => new { index, value }))
                 {
-                    var item = p.value;
+                    var item = entry.value;
 
                     IRow row = DataRow(rowOffset++);
 
-                    SetValue(row, 0, p.index + 1);
+                    SetValue(row, 0, entry.index + 1);
                     SetValue(row, 1, $"{item.Contact.FirstName} {item.Contact.LastName}");
 
                     SetValue(row, 2, item.UserName);
