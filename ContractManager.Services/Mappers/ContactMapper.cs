@@ -21,7 +21,7 @@ namespace ContractManager.Services.Mappers
         /// </summary>
         public ContactModel Map(Contact entity)
         {
-            var contactModel = new ContactModel()
+            return new ContactModel()
             {
                 Id = entity.Id,
                 FirstName = entity.FirstName?.ToPascalCase(),
@@ -44,7 +44,6 @@ namespace ContractManager.Services.Mappers
 
                 } : null
             };
-            return contactModel;
         }
 
         /// <summary>

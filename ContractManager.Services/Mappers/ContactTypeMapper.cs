@@ -10,12 +10,11 @@ namespace ContractManager.Services.Mappers
     {
         public ContactTypeModel Map(ContactType entity)
         {
-            var model = new ContactTypeModel
+            return new ContactTypeModel
             {
                 Id = entity.Id,
                 Name = entity.Name
             };
-            return model;
         }
 
         public IList<ContactTypeModel> MapList(IList<ContactType> entities)

@@ -18,7 +18,7 @@ namespace ContractManager.Services.Mappers
         /// </summary>
         public ContractModModel Map(ContractMod entity)
         {
-            var model = new ContractModModel
+            return new ContractModModel
             {
                 Id = entity.Id,
                 ContractModNumber = entity.ContractModNumber,
@@ -30,7 +30,6 @@ namespace ContractManager.Services.Mappers
                         Name = c.Name
                     }).ToList()
             };
-            return model;
         }
 
         public IList<ContractModModel> MapList(IList<ContractMod> entities)

@@ -13,13 +13,12 @@ namespace ContractManager.Services.Mappers
     {
         public ContractTypeModel Map(ContractType entity)
         {
-            var model = new ContractTypeModel
+            return new ContractTypeModel
             {
                 Id= entity.Id,
                 Name = entity.Name,
                 TreePosition = entity.TreePosition
             };
-            return model;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace ContractManager.Services.Mappers
         /// </summary>
         public DocumentModel Map(Document entity)
         {
-            var model = new DocumentModel
+            return new DocumentModel
             {
                 Id = entity.Id,
                 Name = entity.Name  ,
@@ -25,7 +25,6 @@ namespace ContractManager.Services.Mappers
                 DateCreated = entity.DateCreated,
                 DocType = entity.DocType
             };
-            return model;
         }
 
         /// <summary>

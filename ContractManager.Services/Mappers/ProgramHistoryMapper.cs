@@ -11,7 +11,7 @@ namespace ContractManager.Services.Mappers
     {
         public ProgramHistoryModel Map(ProgramHistory entity)
         {
-            ProgramHistoryModel model = new ProgramHistoryModel
+            return new ProgramHistoryModel
             {
                 Id = entity.Id,
                 Discription = entity.Discription,
@@ -26,7 +26,6 @@ namespace ContractManager.Services.Mappers
                     },
                 }
             };
-            return model;
         }
 
         public IList<ProgramHistoryModel> MapList(IList<ProgramHistory> entities)

@@ -15,14 +15,14 @@ namespace ContractManager.Services.Mappers
         private readonly IEntityToModelMapper<Entities.ContractType, ContractTypeModel> _contractTypeMapper;
         private readonly IEntityToModelMapper<Entities.Contact, ContactModel> _contactMapper;
         private readonly IModelToEntityMapper<Entities.Contact, ContactModel> _contactEntityMapper;
-        private readonly IEntityToModelMapper<Entities.ProgramPhaseType, ProgramPhaseTypeModel> _pahseMapper;
+        private readonly IEntityToModelMapper<Entities.ProgramPhaseType, ProgramPhaseTypeModel> _phaseMapper;
 
         public ProgramMapper(IEntityToModelMapper<Entities.ContractType, ContractTypeModel> contractTypeMapper,
-            IEntityToModelMapper<Entities.Contact, ContactModel> contactMapper, IEntityToModelMapper<Entities.ProgramPhaseType, ProgramPhaseTypeModel> pahseMapper, IModelToEntityMapper<Entities.Contact, ContactModel> contactEntityMapper)
+            IEntityToModelMapper<Entities.Contact, ContactModel> contactMapper, IEntityToModelMapper<Entities.ProgramPhaseType, ProgramPhaseTypeModel> phaseMapper, IModelToEntityMapper<Entities.Contact, ContactModel> contactEntityMapper)
         {
             _contractTypeMapper = contractTypeMapper;
             _contactMapper = contactMapper;
-            _pahseMapper = pahseMapper;
+            _phaseMapper = phaseMapper;
             _contactEntityMapper = contactEntityMapper;
         }
 
@@ -32,7 +32,7 @@ namespace ContractManager.Services.Mappers
         /// </summary>
         public ProgramModel Map(Entities.Program entity)
         {
-            var model = new ProgramModel
+            return new ProgramModel
             {
                 Id = entity.Id,
                 Name = entity.Name,
@@ -115,7 +115,7 @@ namespace ContractManager.Services.Mappers
                         Name = po.ProgramRole.Name
                     }
                 }).ToList(),
-                Phase = entity.ProgramPhaseType != null ? _pahseMapper.Map(entity.ProgramPhaseType) : null,
+                Phase = entity.ProgramPhaseType != null ? _phaseMapper.Map(entity.ProgramPhaseType) : null,
                 MainAssignee = string.Join(", ", entity.ProgramOwners.Where(o => o.ProgramRole.Name.ToLower().Equals("hp contract administrator"))
                 .Select(c => c.User?.Contact.FirstName + " " + c.User?.Contact.Name)),
                 ProcurmentRegulations = entity.ProgramProcurementRegulations.Select(ppr => new ProgramProcurementRegulationModel
@@ -128,18 +128,18 @@ namespace ContractManager.Services.Mappers
                         Name = ppr.Regulation.Name
                     }
                 }).ToList(),
-                AffiliatedPrograms = entity.AffiliatedPrograms.Where(a => a.AffiliatedToProgram.IsActive == true).OrderBy(o => o.Id).Select(ppr => new AffiliatedProgramModel
+                AffiliatedPrograms = entity.AffiliatedPrograms.Where(a => a.AffiliatedToProgram.IsActive == true).OrderBy(o => o.Id).Select(affiliation => new AffiliatedProgramModel
                 {
-                    Id = ppr.Id,
+                    Id = affiliation.Id,
                     AffiliatedProgram = new ProgramSummaryModel
                     {
-                        Id = ppr.AffilatedProgram_Id,
-                        Name = ppr.AffiliatedToProgram.Name
+                        Id = affiliation.AffilatedProgram_Id,
+                        Name = affiliation.AffiliatedToProgram.Name
                     },
                     AffiliationType = new AffiliationTypeModel
                     {
-                        Id = ppr.AffiliationType_Id,
-                        Name = ppr.AffiliationType.Name
+                        Id = affiliation.AffiliationType_Id,
+                        Name = affiliation.AffiliationType.Name
                     }
                 }).ToList(),
                 OptionPeriods = entity.OptionPeriods.Select(op => new OptionPeriodModel
@@ -185,8 +185,6 @@ namespace ContractManager.Services.Mappers
                     Name = entity.Competition.Name
                 }
             };
-
-            return model;
 
         }
 

@@ -3,11 +3,11 @@ using System.Linq;
 using ContractManager.Contract.Common;
 using ContractManager.Contract.Models;
 using ContractManager.Entities;
-using IProgramPhaseType = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.ProgramPhaseType, ContractManager.Contract.Models.ProgramPhaseTypeModel>;
+using IProgramPhaseTypeMapper = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.ProgramPhaseType, ContractManager.Contract.Models.ProgramPhaseTypeModel>;
 
 namespace ContractManager.Services.Mappers
 {
-    public class ProgramPhaseTypeMapper : IProgramPhaseType
+    public class ProgramPhaseTypeMapper : IProgramPhaseTypeMapper
     {
         public ProgramPhaseTypeModel Map(ProgramPhaseType entity)
         {

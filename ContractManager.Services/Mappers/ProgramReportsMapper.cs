@@ -54,7 +54,7 @@ namespace ContractManager.Services.Mappers
 
         public ProgramPdfModel DetailedReport(Program entity)
         {
-            var cageCodes = "SUBCONTRACTOR|SUB-CONTRACTOR";
+            var subcontractorRoleNames = "SUBCONTRACTOR|SUB-CONTRACTOR";
             var orders = entity.Orders.Where(o => o.IsActive);
 
             var ordersActive = orders as Order[] ?? orders.ToArray();
@@ -75,7 +75,7 @@ namespace ContractManager.Services.Mappers
                 EstimatedFee = PropertyHelper.TruncateDecimal(ordersActive.Sum(o => o.FeeComulative), 2) ?? 0m,
                 EstimatedFixed = PropertyHelper.TruncateDecimal(ordersActive.Sum(o => o.FixedPriceComulative), 2) ?? 0m,
                 TotalPrice = PropertyHelper.TruncateDecimal(ordersActive.Sum(o => o.TotalComulative), 2) ?? 0m,
-                IfSubContract = entity.Role != null && cageCodes.Split('|').Contains(entity.Role?.Name.ToUpper()) ? "YES" : "NO",
+                IfSubContract = entity.Role != null && subcontractorRoleNames.Split('|').Contains(entity.Role?.Name.ToUpper()) ? "YES" : "NO",
                 PrimeContractor = new PrimeContractorModel
                 {
                     Id = entity.PrimeContractor_Id ?? 0,

@@ -3,11 +3,11 @@ using System.Linq;
 using ContractManager.Contract.Common;
 using ContractManager.Contract.Models;
 using ContractManager.Entities;
-using IProgramRole = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.ProgramRole, ContractManager.Contract.Models.ProgramRoleModel>;
+using IProgramRoleMapper = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.ProgramRole, ContractManager.Contract.Models.ProgramRoleModel>;
 
 namespace ContractManager.Services.Mappers
 {
-    public class ProgramRoleMapper : IProgramRole
+    public class ProgramRoleMapper : IProgramRoleMapper
     {
         public ProgramRoleModel Map(ProgramRole entity)
         {

@@ -3,14 +3,14 @@ using System.Linq;
 using ContractManager.Contract.Common;
 using ContractManager.Contract.Models.Program;
 using ContractManager.Entities;
-using ITermAndCondition = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.TermAndCondition, ContractManager.Contract.Models.Program.TermAndConditionModel>;
-using ITermAndConditionSave = ContractManager.Contract.Common.IModelToEntityMapper<ContractManager.Entities.TermAndCondition, ContractManager.Contract.Models.Program.TermAndConditionModel>;
+using ITermAndConditionMapper = ContractManager.Contract.Common.IEntityToModelMapper<ContractManager.Entities.TermAndCondition, ContractManager.Contract.Models.Program.TermAndConditionModel>;
+using ITermAndConditionEntityMapper = ContractManager.Contract.Common.IModelToEntityMapper<ContractManager.Entities.TermAndCondition, ContractManager.Contract.Models.Program.TermAndConditionModel>;
 using ModelTermAndCondition = ContractManager.Contract.Models.Program.TermAndConditionModel;
 using ModelTerm = ContractManager.Contract.Models.TermModel;
 
 namespace ContractManager.Services.Mappers
 {
-    public class TermAndConditionMapper : ITermAndCondition, ITermAndConditionSave
+    public class TermAndConditionMapper : ITermAndConditionMapper, ITermAndConditionEntityMapper
     {
         public TermAndConditionModel Map(TermAndCondition entity)
         {

@@ -36,12 +36,12 @@ namespace ContractManager.Services.Services
                 entities = entities.Where(e => e.Program_Id == filter.ProgramId);
             }
 
-            int temp = 0;
+            int modNumber = 0;
             // Sorting is done in memory because numeric parsing of the mod number cannot run in
             // SQL. Numeric numbers sort by value ("2" before "10"), non-numeric ones sort first as
             // int.MinValue, then ties order by the raw string. The whole filtered set is loaded
             // before paging.
-            var page = PageHelper<ContractMod>.ApplyPaging(entities.ToList().OrderBy(e => int.TryParse(e.ContractModNumber, out temp) ? temp : int.MinValue
+            var page = PageHelper<ContractMod>.ApplyPaging(entities.ToList().OrderBy(e => int.TryParse(e.ContractModNumber, out modNumber) ? modNumber : int.MinValue
         ).ThenBy(e => e.ContractModNumber).AsQueryable(), filter);
             return new MappedPage<ContractModModel>(_mapper.MapList(page.Data), filter.PageSize, filter.PageNo,
                  page.TotalPage, page.TotalRecords, filter.ServerPaging);
@@ -71,8 +71,8 @@ namespace ContractManager.Services.Services
                 }
                 // The duplicate check is case-insensitive within the mod's own program; finding the
                 // mod being updated itself is allowed. This requires ContractModNumber to be non-null.
-                var entity1 = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == entity.Program_Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
-                if (entity1 != null && entity1.Id != id)
+                var duplicate = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == entity.Program_Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
+                if (duplicate != null && duplicate.Id != id)
                 {
                     throw new RuleViolation("ContractMod number is already in use");
                 }
@@ -99,8 +99,8 @@ namespace ContractManager.Services.Services
                 }
                 // Any existing mod with the same number in this program, ignoring case, blocks
                 // creation.
-                var entity1 = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == model.Program.Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
-                if (entity1 != null)
+                var duplicate = Context.Instance.Container.ContractMods.FirstOrDefault(c => c.Program_Id == model.Program.Id && c.ContractModNumber.ToLower().Equals(model.ContractModNumber.ToLower()));
+                if (duplicate != null)
                 {
                     throw new RuleViolation("ContractMod name is already in use");
                 }

@@ -90,14 +90,13 @@ namespace ContractManager.Services.Services
                             s3Client.GetObject(BucketName, keyName))
                         {
                             var data = ReadFully(response.ResponseStream);
-                            var model = new DocumentModel
+                            return new DocumentModel
                             {
                                 Id = attachment.Id,
                                 Name = attachment.Name,
                                 DocType = attachment.DocType,
                                 Data = data
                             };
-                            return model;
                         }
                     }
                 }
@@ -138,7 +137,7 @@ namespace ContractManager.Services.Services
                 // The upload runs before the row is saved, so a failed Save leaves the object in
                 // S3 without a Document row.
                 string url = Upload(file);
-                var doucments = new Document
+                var document = new Document
                 {
                     Name = name,
                     DocType = type,
@@ -151,14 +150,14 @@ namespace ContractManager.Services.Services
                     IsActive = true                   
                 };
 
-                scope.Container.Documents.Add(doucments);
+                scope.Container.Documents.Add(document);
                 scope.Save();
 
                 // Both caches are cleared after saving, so folder and document lists pick up the
                 // new file.
                 CacheManager.Remove("ProgramFolder");
                 CacheManager.Remove("Document");
-                return _mapper.Map(doucments);
+                return _mapper.Map(document);
             }
         }
 

@@ -15,14 +15,14 @@ namespace ContractManager.Services.Services
         /// The connection string is read once per instance; when it is missing, every call fails
         /// with a RuleViolation.
         /// </summary>
-        private readonly string _connection = AppConfig.GetConnectionString("legacyEntities");
+        private readonly string _connectionString = AppConfig.GetConnectionString("legacyEntities");
         public DocumentModel Get(int oldId)
         {
-            if (_connection == null)
+            if (_connectionString == null)
             {
                 throw new RuleViolation("LegacyEntities Connection string not exist ");
             }
-            using (IDbConnection connection = new SqlConnection(_connection))
+            using (IDbConnection connection = new SqlConnection(_connectionString))
             {
                 connection.Open();
                 // The configured query must contain a {0} placeholder for oldId, and its column

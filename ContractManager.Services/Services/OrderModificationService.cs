@@ -61,26 +61,24 @@ namespace ContractManager.Services.Services
                 list = list.Where(e => ids.Contains(e.Order.Id.ToString()));
             }
 
-            var parseInt = 0;
+            var number = 0;
             // Sorting happens in memory so that order and modification numbers can be compared as
             // integers, giving 2 before 10. Values that are not numbers sort first, as
             // Int32.MinValue.
-            var data = list.ToList().OrderBy(e => int.TryParse(e.Order.OrderNo, out parseInt) ? parseInt : Int32.MinValue).ThenBy(e => int.TryParse(e.ModificationNo, out parseInt) ? parseInt : Int32.MinValue).AsQueryable().ApplyPaging(filter);
+            var data = list.ToList().OrderBy(e => int.TryParse(e.Order.OrderNo, out number) ? number : Int32.MinValue).ThenBy(e => int.TryParse(e.ModificationNo, out number) ? number : Int32.MinValue).AsQueryable().ApplyPaging(filter);
 
             return new MappedPage<OrderModificationModel>(_mapper.MapList(data.Data), filter.PageSize, filter.PageNo, totalPage: data.TotalPage, totalRecords: data.TotalRecords, serverPaging: filter.ServerPaging);
         }
 
         public OrderModificationModel Create(OrderModificationModel model)
         {
-            var result = _validator.Evaluate(model, "create");
-            ExceptionHelper.Validate(result);
+            ExceptionHelper.Validate(_validator.Evaluate(model, "create"));
 
             // Create and Update pass false to the scope, while Delete uses the default
             // constructor.
             using (var scope = new ContractManagerTransactionalScope(false))
             {
-                var entity = new Entities.OrderModification();
-                entity = _entityMapper.Map(entity, model);
+                var entity = _entityMapper.Map(new Entities.OrderModification(), model);
                 entity.DateCreated = DateTime.UtcNow;
                 entity.IsActive = true;
                 entity.CreatedBy = Entities.User.Get(Context.Instance.CurrentUser.Id);
@@ -104,8 +102,7 @@ namespace ContractManager.Services.Services
             // The route id overrides any Id in the body before validation, so the "update" rules
             // check the record being changed.
             model.Id = id;
-            var result = _validator.Evaluate(model, "update");
-            ExceptionHelper.Validate(result);
+            ExceptionHelper.Validate(_validator.Evaluate(model, "update"));
 
             using (var scope = new ContractManagerTransactionalScope(false))
             {

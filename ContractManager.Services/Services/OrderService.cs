@@ -38,24 +38,24 @@ namespace ContractManager.Services.Services
             {
                 query = query.Where(e => e.Program_Id == filter.ProgramId);
             }
-            int temp = 0;
+            int orderNumber = 0;
             // The whole filtered set is loaded into memory so OrderNo can be sorted numerically,
             // which cannot be translated to SQL; paging then runs on the in-memory list.
             // Non-numeric order numbers sort first as Int32.MinValue, e.g. "A7", "2", "10" orders
             // as "A7", "2", "10" rather than by string.
-            var orders = PageHelper<Order>.ApplyPaging(query.ToList().OrderBy(e => int.TryParse(e.OrderNo, out temp) ? temp : Int32.MinValue).AsQueryable(), filter);
+            var orders = PageHelper<Order>.ApplyPaging(query.ToList().OrderBy(e => int.TryParse(e.OrderNo, out orderNumber) ? orderNumber : Int32.MinValue).AsQueryable(), filter);
             return new MappedPage<OrderModel>(_mapper.MapList(orders.Data), filter.PageSize, filter.PageNo, orders.TotalPage, orders.TotalRecords, filter.ServerPaging);
         }
 
         public OrderModel Get(int id)
         {
             // Inactive orders are treated the same as missing ones.
-            var obj = Order.Get(id);
-            if (obj == null || !obj.IsActive)
+            var order = Order.Get(id);
+            if (order == null || !order.IsActive)
             {
                 throw new RuleViolation("Order does not exist");
             }
-            return _mapper.Map(obj);
+            return _mapper.Map(order);
         }
 
         public OrderModel Create(OrderModel model)
@@ -66,8 +66,7 @@ namespace ContractManager.Services.Services
             
             using (var scope = new ContractManagerTransactionalScope())
             {
-                var entity = new Order();
-                entity = _entityMapper.Map(entity, model);
+                var entity = _entityMapper.Map(new Order(), model);
                 entity.IsActive = true;
                 entity.DateCreated = DateTime.UtcNow;
                 entity.CreatedBy = User.Get(Context.Instance.CurrentUser.Id);

@@ -51,12 +51,12 @@ namespace ContractManager.Services.Services
                 }
 
 
-                var performancePlaceModel = new PerformancePlace
+                var performancePlace = new PerformancePlace
                 {
                     Name=model.Name,
                     IsActive=true
                 };
-                scope.Container.PerformancePlaces.Add(performancePlaceModel);
+                scope.Container.PerformancePlaces.Add(performancePlace);
                 scope.Save();
                 // The cache entry is removed only after a successful save, so a failed insert
                 // leaves the cache as it was.
@@ -65,7 +65,7 @@ namespace ContractManager.Services.Services
                 // The Id is read after Save, because the store only assigns it on insert.
                 return new PerformancePlaceModel
                 {
-                    Id = performancePlaceModel.Id,
+                    Id = performancePlace.Id,
                     Name=model.Name
                 };
             }
@@ -77,14 +77,14 @@ namespace ContractManager.Services.Services
             {
 				// This lookup does not filter on IsActive, so a retired place can still be
 				// renamed.
-				var performancePlaceModel = scope.Container.PerformancePlaces.SingleOrDefault(p => p.Id == id);
-                if (performancePlaceModel == null)
+				var performancePlace = scope.Container.PerformancePlaces.SingleOrDefault(p => p.Id == id);
+                if (performancePlace == null)
                 {
                     throw new RuleViolation("Place not exist");
                 }
 
                 // A copy of the values before the rename, for the audit log.
-                var old = scope.Container.Entry(performancePlaceModel).CurrentValues.ToObject();
+                var old = scope.Container.Entry(performancePlace).CurrentValues.ToObject();
 
                 // The caller's own record is excluded, so saving a place under its current name,
                 // or a change of case only, passes.
@@ -93,16 +93,16 @@ namespace ContractManager.Services.Services
                     throw new RuleViolation("Place already exist");
                 }
 
-                performancePlaceModel.Name=model.Name;
+                performancePlace.Name=model.Name;
 
                 scope.Save();
                 CacheManager.Remove("PerformancePlace");
 
-                DbLogger.Log(performancePlaceModel, old);
+                DbLogger.Log(performancePlace, old);
 
                 return new PerformancePlaceModel
                 {
-                    Id = performancePlaceModel.Id,
+                    Id = performancePlace.Id,
                     Name=model.Name
                 };
             }
@@ -114,19 +114,19 @@ namespace ContractManager.Services.Services
             {
                 // A place that is already retired counts as not existing, so deleting it twice
                 // fails the second time.
-                var performancePlaceModel = scope.Container.PerformancePlaces.SingleOrDefault(p => p.Id == id && p.IsActive);
+                var performancePlace = scope.Container.PerformancePlaces.SingleOrDefault(p => p.Id == id && p.IsActive);
 
-                if (performancePlaceModel == null)
+                if (performancePlace == null)
                 {
                     throw new RuleViolation("Place not exist");
                 }
 
                 // This is a soft delete: the row stays and only leaves the active listings.
-                performancePlaceModel.IsActive = false;
+                performancePlace.IsActive = false;
                 scope.Save();
                 CacheManager.Remove("PerformancePlace");
 
-                return new GenericIdAndNameModel<int> { Id = performancePlaceModel.Id };
+                return new GenericIdAndNameModel<int> { Id = performancePlace.Id };
             }
         }
     }

@@ -108,8 +108,7 @@ namespace ContractManager.Services.Services
             // Sorting by descending Id before paging keeps page contents stable and puts the
             // newest programs first.
             var page = PageHelper<Entities.Program>.ApplyPaging(query.OrderByDescending(e => e.Id), filter);
-            var result = new MappedPage<ProgramModel>(this._mapper.MapList(page.Data), filter.PageSize, filter.PageNo, page.TotalPage, page.TotalRecords, filter.ServerPaging);
-            return result;
+            return new MappedPage<ProgramModel>(this._mapper.MapList(page.Data), filter.PageSize, filter.PageNo, page.TotalPage, page.TotalRecords, filter.ServerPaging);
         }
 
         public ProgramModel Get(int id)
@@ -125,17 +124,16 @@ namespace ContractManager.Services.Services
 
         public DashboardModel Dashboard()
         {
-            var o = Entities.Common.Context.Instance.Container.Programs.Where(p => p.IsActive);
-            var a = o.OrderByDescending(o1 => o1.DateCreated).Take(5);
+            var activePrograms = Entities.Common.Context.Instance.Container.Programs.Where(p => p.IsActive);
+            var lastCreated = activePrograms.OrderByDescending(p => p.DateCreated).Take(5);
             // Programs never modified have a null DateModified and are excluded, so the "last
             // updated" list can hold fewer than five entries while "last created" is full.
-            var lu = o.Where(o1=>o1.DateModified!= null).OrderByDescending(o1 => o1.DateModified).Take(5);
-            var result = new DashboardModel
+            var lastUpdated = activePrograms.Where(p=>p.DateModified!= null).OrderByDescending(p => p.DateModified).Take(5);
+            return new DashboardModel
                          {
-                             LastCreated = this._mapper.MapList(a.ToList()),
-                             LastUpdated = this._mapper.MapList(lu.ToList())
+                             LastCreated = this._mapper.MapList(lastCreated.ToList()),
+                             LastUpdated = this._mapper.MapList(lastUpdated.ToList())
                          };
-            return result;
         }
 
         public ProgramModel Create(ProgramModel model)
@@ -143,8 +141,7 @@ namespace ContractManager.Services.Services
             ExceptionHelper.Validate(this._validator.Evaluate(model, "create"));
             using (var scope = new ContractManagerTransactionalScope(false))
             {
-                var entity = new Entities.Program();
-                entity = this._entityMapper.Map(entity, model);
+                var entity = this._entityMapper.Map(new Entities.Program(), model);
                 entity.CreatedBy_Id = Context.Instance.CurrentUser.Id;
                 entity.IsActive = true;
                 entity.DateCreated = DateTime.UtcNow;
@@ -164,7 +161,7 @@ namespace ContractManager.Services.Services
                 // The number is assigned inside the same transactional scope as the insert, so the
                 // read of the maximum and the save happen together; two concurrent creates can
                 // still read the same maximum unless the scope's isolation prevents it.
-                entity.ProgramNumber = $"0000001.{Convert.ToInt32(lastGenerated) + 1}";
+                entity.ProgramNumber = $"0000001.{lastGenerated + 1}";
                 scope.Container.Programs.Add(entity);
                 // The first save is needed so entity.Id is generated before the linked regulation,
                 // affiliation and owner rows are built with Program_Id = entity.Id; moving these
@@ -172,33 +169,30 @@ namespace ContractManager.Services.Services
                 scope.Save();
                 model.ProcurmentRegulations?.ToList().ForEach(ppr =>
                 {
-                    var x = new ProgramProcurementRegulation()
+                    scope.Container.ProgramProcurementRegulations.Add(new ProgramProcurementRegulation()
                             {
                                 Program_Id = entity.Id,
                                 Regulation = Regulation.Get(ppr.Regulation.Id),
                                 Notes = ppr.Notes
-                            };
-                    scope.Container.ProgramProcurementRegulations.Add(x);
+                            });
                 });
-                model.AffiliatedPrograms?.ToList().ForEach(ppr =>
+                model.AffiliatedPrograms?.ToList().ForEach(affiliation =>
                 {
-                    var x = new AffiliatedProgram()
+                    scope.Container.AffiliatedPrograms.Add(new AffiliatedProgram()
                             {
                                 Program_Id = entity.Id,
-                                AffiliatedToProgram = Entities.Program.Get(ppr.AffiliatedProgram.Id),
-                                AffiliationType = AffiliationType.Get(ppr.AffiliationType.Id)
-                            };
-                    scope.Container.AffiliatedPrograms.Add(x);
+                                AffiliatedToProgram = Entities.Program.Get(affiliation.AffiliatedProgram.Id),
+                                AffiliationType = AffiliationType.Get(affiliation.AffiliationType.Id)
+                            });
                 });
                 // Owners whose user Id is 0 are skipped, so a blank owner row sent from a form
                 // creates nothing.
                 model.Owners?.Where(o=>o.User.Id!=0).ToList().ForEach(o =>
                 {
-                    var x = new ProgramOwner()
+                    scope.Container.ProgramOwners.Add(new ProgramOwner()
                             {
                                 User = User.Get(o.User.Id), Program_Id = entity.Id, ProgramRole = ProgramRole.Get(o.Role.Id), IsActive = true
-                            };
-                    scope.Container.ProgramOwners.Add(x);
+                            });
                 });
                 scope.Save();
                 CacheManager.Remove("Program");
@@ -250,7 +244,7 @@ namespace ContractManager.Services.Services
                         entity = this.UpdateAwardBasis(entity, model, scope);
                         break;
                     case "SERVICE_OFFERINGS":
-                        entity = this.UpdateServiceOffernings(entity, model, scope);
+                        entity = this.UpdateServiceOfferings(entity, model, scope);
                         break;
                     case "CORPORATE_IDENTIFIER":
                         entity = this.UpdateCorporateIdentifier(entity, model, scope);
@@ -268,7 +262,7 @@ namespace ContractManager.Services.Services
                         entity = this.UpdateProcurementRegulations(entity, model, scope);
                         break;
                     case "OWNERS":
-                        entity = this.UpdateOweners(entity, model, scope);
+                        entity = this.UpdateOwners(entity, model, scope);
                         break;
                     case "AFFILIATIONS":
                         entity = this.UpdateAffiliations(entity, model, scope);
@@ -326,18 +320,16 @@ namespace ContractManager.Services.Services
 
         private Entities.Program UpdateAffiliations(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
         {
-            var affiliations = model.AffiliatedPrograms;
             // Rows with Id 0 are treated as new links; rows that already have an Id are left as
             // they are, so changes to their affiliation type are not saved here.
-            affiliations?.Where(pr => pr.Id == 0).ToList().ForEach(ppr =>
+            model.AffiliatedPrograms?.Where(pr => pr.Id == 0).ToList().ForEach(affiliation =>
                 {
-                    var x = new AffiliatedProgram()
+                    scope.Container.AffiliatedPrograms.Add(new AffiliatedProgram()
                             {
                                 Program_Id = entity.Id,
-                                AffiliatedToProgram = Entities.Program.Get(ppr.AffiliatedProgram.Id),
-                                AffiliationType = AffiliationType.Get(ppr.AffiliationType.Id)
-                            };
-                    scope.Container.AffiliatedPrograms.Add(x);
+                                AffiliatedToProgram = Entities.Program.Get(affiliation.AffiliatedProgram.Id),
+                                AffiliationType = AffiliationType.Get(affiliation.AffiliationType.Id)
+                            });
                 });
             if (model.AffiliatedPrograms != null)
             {
@@ -345,12 +337,12 @@ namespace ContractManager.Services.Services
                 // leaves them untouched, while an empty list removes all of them.
                 entity.AffiliatedPrograms.Where(pr => model.AffiliatedPrograms.All(mp => mp.Id != pr.Id))
                     .ToList()
-                    .ForEach(ppr => scope.Container.AffiliatedPrograms.Remove(ppr));
+                    .ForEach(affiliation => scope.Container.AffiliatedPrograms.Remove(affiliation));
             }
             return entity;
         }
 
-        private Entities.Program UpdateOweners(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
+        private Entities.Program UpdateOwners(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
         {
             if (model.Owners != null)
             {
@@ -359,17 +351,15 @@ namespace ContractManager.Services.Services
                 scope.Container.ProgramOwners.RemoveRange(entity.ProgramOwners.Where(e => model.Owners.All(mc => mc.Id != e.Id)));
             }
 
-            var contractPoints = model.Owners;
-            contractPoints?.Where(c => c.Id == 0 && c.User.Id != 0).ToList().ForEach(o =>
+            model.Owners?.Where(c => c.Id == 0 && c.User.Id != 0).ToList().ForEach(o =>
                 {
-                    var x = new ProgramOwner()
+                    scope.Container.ProgramOwners.Add(new ProgramOwner()
                     {
                         User = User.Get(o.User.Id),
                         Program_Id = entity.Id,
                         ProgramRole = ProgramRole.Get(o.Role.Id),
                         IsActive = true
-                    };
-                    scope.Container.ProgramOwners.Add(x);
+                    });
                 });
 
             return entity;
@@ -377,18 +367,16 @@ namespace ContractManager.Services.Services
 
         private Entities.Program UpdateProcurementRegulations(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
         {
-            var cps = model.ProcurmentRegulations;
             // Same rule as affiliations: Id 0 means add, an existing Id absent from the model
             // means delete, and notes on existing rows are not updated.
-            cps?.Where(pr => pr.Id == 0).ToList().ForEach(ppr =>
+            model.ProcurmentRegulations?.Where(pr => pr.Id == 0).ToList().ForEach(ppr =>
                 {
-                    var x = new ProgramProcurementRegulation()
+                    scope.Container.ProgramProcurementRegulations.Add(new ProgramProcurementRegulation()
                     {
                         Program_Id = entity.Id,
                         Regulation = Regulation.Get(ppr.Regulation.Id),
                         Notes = ppr.Notes
-                    };
-                    scope.Container.ProgramProcurementRegulations.Add(x);
+                    });
                 });
 
             if (model.ProcurmentRegulations != null)
@@ -407,14 +395,13 @@ namespace ContractManager.Services.Services
             {
                 // New option periods are attached through the navigation collection, while removed
                 // ones are deleted from the context, so they do not remain behind as orphan rows.
-                model.OptionPeriods.Where(c => c.Id == 0).ToList().ForEach(ctype =>
+                model.OptionPeriods.Where(c => c.Id == 0).ToList().ForEach(period =>
                     {
-                        var x = new OptionPeriod { Number = ctype.Number, StartDate = ctype.StartDate, EndDate = ctype.EndDate };
-                        entity.OptionPeriods.Add(x);
+                        entity.OptionPeriods.Add(new OptionPeriod { Number = period.Number, StartDate = period.StartDate, EndDate = period.EndDate });
                     });
                 entity.OptionPeriods.Where(c => model.OptionPeriods.All(ec => ec.Id != c.Id))
                       .ToList()
-                      .ForEach(ctype => scope.Container.OptionPeriods.Remove(OptionPeriod.Get(ctype.Id)));
+                      .ForEach(period => scope.Container.OptionPeriods.Remove(OptionPeriod.Get(period.Id)));
             }
 
             return entity;
@@ -521,8 +508,8 @@ namespace ContractManager.Services.Services
         {
             if (model.PerformancePlaces != null)
             {
-                model.PerformancePlaces.Where(c => entity.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.PerformancePlaces.Add(Entities.PerformancePlace.Get(ctype.Id)));
-                entity.PerformancePlaces.Where(c => model.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.PerformancePlaces.Remove(Entities.PerformancePlace.Get(ctype.Id)));
+                model.PerformancePlaces.Where(c => entity.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(place => entity.PerformancePlaces.Add(Entities.PerformancePlace.Get(place.Id)));
+                entity.PerformancePlaces.Where(c => model.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(place => entity.PerformancePlaces.Remove(Entities.PerformancePlace.Get(place.Id)));
             }
 
             return entity;
@@ -537,12 +524,12 @@ namespace ContractManager.Services.Services
             return entity;
         }
 
-        private Entities.Program UpdateServiceOffernings(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
+        private Entities.Program UpdateServiceOfferings(Entities.Program entity, ProgramModel model, ContractManagerTransactionalScope scope)
         {
             if (model.ServiceOfferings != null)
             {
-                model.ServiceOfferings.Where(c => entity.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.ServiceOfferings.Add(ServiceOffering.Get(ctype.Id)));
-                entity.ServiceOfferings.Where(c => model.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.ServiceOfferings.Remove(ServiceOffering.Get(ctype.Id)));
+                model.ServiceOfferings.Where(c => entity.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(offering => entity.ServiceOfferings.Add(ServiceOffering.Get(offering.Id)));
+                entity.ServiceOfferings.Where(c => model.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(offering => entity.ServiceOfferings.Remove(ServiceOffering.Get(offering.Id)));
             }
 
             return entity;
@@ -572,12 +559,12 @@ namespace ContractManager.Services.Services
             {
                 if (entity.Id == 0)
                 {
-                    model.PerformancePlaces.Where(c => c.Id != 0).ToList().ForEach(ctype => entity.PerformancePlaces.Add(PerformancePlace.Get(ctype.Id)));
+                    model.PerformancePlaces.Where(c => c.Id != 0).ToList().ForEach(place => entity.PerformancePlaces.Add(PerformancePlace.Get(place.Id)));
                 }
                 else
                 {
-                    model.PerformancePlaces.Where(c => entity.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.PerformancePlaces.Add(PerformancePlace.Get(ctype.Id)));
-                    entity.PerformancePlaces.Where(c => model.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.PerformancePlaces.Remove(PerformancePlace.Get(ctype.Id)));
+                    model.PerformancePlaces.Where(c => entity.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(place => entity.PerformancePlaces.Add(PerformancePlace.Get(place.Id)));
+                    entity.PerformancePlaces.Where(c => model.PerformancePlaces.All(ec => ec.Id != c.Id)).ToList().ForEach(place => entity.PerformancePlaces.Remove(PerformancePlace.Get(place.Id)));
                 }
             }
 
@@ -585,12 +572,12 @@ namespace ContractManager.Services.Services
             {
                 if (entity.Id == 0)
                 {
-                    model.ServiceOfferings.Where(c => c.Id != 0).ToList().ForEach(ctype => entity.ServiceOfferings.Add(ServiceOffering.Get(ctype.Id)));
+                    model.ServiceOfferings.Where(c => c.Id != 0).ToList().ForEach(offering => entity.ServiceOfferings.Add(ServiceOffering.Get(offering.Id)));
                 }
                 else
                 {
-                    model.ServiceOfferings.Where(c => entity.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.ServiceOfferings.Add(ServiceOffering.Get(ctype.Id)));
-                    entity.ServiceOfferings.Where(c => model.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(ctype => entity.ServiceOfferings.Remove(ServiceOffering.Get(ctype.Id)));
+                    model.ServiceOfferings.Where(c => entity.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(offering => entity.ServiceOfferings.Add(ServiceOffering.Get(offering.Id)));
+                    entity.ServiceOfferings.Where(c => model.ServiceOfferings.All(ec => ec.Id != c.Id)).ToList().ForEach(offering => entity.ServiceOfferings.Remove(ServiceOffering.Get(offering.Id)));
                 }
             }
 
@@ -599,22 +586,20 @@ namespace ContractManager.Services.Services
                 if (entity.Id == 0)
                 {
                     // On create every option period in the model is added, whatever its Id.
-                    model.OptionPeriods.ToList().ForEach(ctype =>
+                    model.OptionPeriods.ToList().ForEach(period =>
                     {
-                        var x = new OptionPeriod { Number = ctype.Number, StartDate = ctype.StartDate, EndDate = ctype.EndDate};
-                        entity.OptionPeriods.Add(x);
+                        entity.OptionPeriods.Add(new OptionPeriod { Number = period.Number, StartDate = period.StartDate, EndDate = period.EndDate});
                     });
                 }
                 else
                 {
-                    model.OptionPeriods.Where(c => c.Id == 0).ToList().ForEach(ctype =>
+                    model.OptionPeriods.Where(c => c.Id == 0).ToList().ForEach(period =>
                     {
-                        var x = new OptionPeriod { Number = ctype.Number, StartDate = ctype.StartDate, EndDate = ctype.EndDate };
-                        entity.OptionPeriods.Add(x);
+                        entity.OptionPeriods.Add(new OptionPeriod { Number = period.Number, StartDate = period.StartDate, EndDate = period.EndDate });
                     });
                     entity.OptionPeriods.Where(c => model.OptionPeriods.All(ec => ec.Id != c.Id))
                         .ToList()
-                        .ForEach(ctype => scope.Container.OptionPeriods.Remove(OptionPeriod.Get(ctype.Id)));
+                        .ForEach(period => scope.Container.OptionPeriods.Remove(OptionPeriod.Get(period.Id)));
                 }
             }
 

@@ -17,7 +17,7 @@ namespace ContractManager.Services.Services
     {
         public IList<RegulationModel> Get()
         {
-            IList<RegulationModel> list = Context.Instance.Container.Regulations
+            return Context.Instance.Container.Regulations
                 .Where(e => e.IsActive)
                 .OrderBy(e => e.Name)
                 .Select(e => new RegulationModel
@@ -29,8 +29,6 @@ namespace ContractManager.Services.Services
 
                 })
                 .ToList();
-
-            return list;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ContractManager.Services.Services
     {
         public IList<RoleModel> Get()
         {
-            IList<RoleModel> list = Context.Instance.Container.Roles
+            return Context.Instance.Container.Roles
                 .Where(e => e.IsActive)
                 .OrderBy(e => e.Name)
                 .Select(e => new RoleModel
@@ -21,8 +21,6 @@ namespace ContractManager.Services.Services
                     Name = e.Name
                 })
                 .ToList();
-
-            return list;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ContractManager.Services.Services
     {
         public IList<ServiceOfferingModel> Get()
         {
-            IList<ServiceOfferingModel> list = Context.Instance.Container.ServiceOfferings
+            return Context.Instance.Container.ServiceOfferings
                 .Where(e => e.IsActive)
                 .OrderBy(e => e.Name)
                 .Select(e => new ServiceOfferingModel
@@ -22,8 +22,6 @@ namespace ContractManager.Services.Services
                     TreePosition = e.TreePosition
                 })
                 .ToList();
-
-            return list;
         }
     }
 }

@@ -39,12 +39,12 @@ namespace ContractManager.Services.Services
                 list = list.Where(e => e.Program_Id == filter.ProgramId);
             }
 
-            var parseInt = 0;
+            var termNumber = 0;
             // The list is loaded into memory first because int.TryParse cannot run inside an
             // Entity Framework query. Names that parse as integers sort by number, so "2" comes
             // before "10"; names that do not parse sort as Int32.MinValue ahead of every number
             // and are then ordered by text.
-            var data = list.ToList().OrderBy(e => int.TryParse(e.Term.Name, out parseInt) ? parseInt : Int32.MinValue).ThenBy(x => x.Term.Name).AsQueryable().ApplyPaging(filter);
+            var data = list.ToList().OrderBy(e => int.TryParse(e.Term.Name, out termNumber) ? termNumber : Int32.MinValue).ThenBy(x => x.Term.Name).AsQueryable().ApplyPaging(filter);
 
             return new MappedPage<TermAndConditionModel>(_toModelMapper.MapList(data.Data), filter.PageSize, filter.PageNo, totalPage: data.TotalPage, totalRecords: data.TotalRecords, serverPaging: filter.ServerPaging);
         }
@@ -90,8 +90,7 @@ namespace ContractManager.Services.Services
             {
                 foreach (var termAndCondition in items)
                 {
-                    var entity = new Entities.TermAndCondition();
-                    entity = _toEntityMapper.Map(entity, termAndCondition);
+                    var entity = _toEntityMapper.Map(new Entities.TermAndCondition(), termAndCondition);
                     scope.Container.TermAndConditions.Add(entity);
                     // The program is set after the mapper runs, so the program reference from the
                     // model is always replaced by the loaded entity.

@@ -15,14 +15,12 @@ namespace ContractManager.Services.Services
     {
         public IList<TermModel> Get()
         {
-            var list=Context.Instance.Container.Terms.Where(e => e.IsActive).OrderBy(e => e.Name).Select(e => new TermModel()
+            return Context.Instance.Container.Terms.Where(e => e.IsActive).OrderBy(e => e.Name).Select(e => new TermModel()
             {
                 Id = e.Id,
                 Name = e.Name,
                 TreePosition = e.TreePosition
             }).ToList();
-
-            return list;
         }
     }
 }
