@@ -80,23 +80,23 @@ namespace ContractManager.Api.Common
                 }
                 else
                 {
-                    string encrValue = null;
+                    string token = null;
                     if (filterContext.HttpContext.Request.Cookies["_gh_sess"] != null)
                     {
-                        HttpCookie xx = filterContext.HttpContext.Request.Cookies["_gh_sess"];
+                        HttpCookie sessionCookie = filterContext.HttpContext.Request.Cookies["_gh_sess"];
 
-                        encrValue = TextHelper.EncryptDecrypt(xx.Value);
+                        token = TextHelper.EncryptDecrypt(sessionCookie.Value);
                     }
                     else
                     {
                         filterContext.Result = new RedirectResult(loginUrl);
                     }
                     
-                    if (encrValue != null)
+                    if (token != null)
                     {
                         try
                         {
-                            Context.SetContext(encrValue, false);
+                            Context.SetContext(token, false);
                             if (Context.Instance == null)
                             {
                                 filterContext.Result =

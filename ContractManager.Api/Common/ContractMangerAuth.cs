@@ -157,7 +157,7 @@ namespace ContractManager.Api.Common
 
             if (Context.Instance == null)
             {
-                RedirectResponse(actionContext);
+                SetNotAuthorizedResponse(actionContext);
             }
         }
 
@@ -182,7 +182,7 @@ namespace ContractManager.Api.Common
             return response;
         }
 
-        protected void RedirectResponse(HttpActionContext actionContext)
+        protected void SetNotAuthorizedResponse(HttpActionContext actionContext)
         {
             actionContext.Response = new HttpResponseMessage(HttpStatusCode.NotFound);
             var strm = "<!DOCTYPE html><html><head><title>Unauthorized</title></head><body>";

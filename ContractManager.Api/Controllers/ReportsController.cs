@@ -33,8 +33,8 @@ namespace ContractManager.Api.Controllers
         private readonly IProgramAggregateReportExporter _aggregateReportExporter;
         private readonly IUsersExporter _usersExporter;
         private readonly IProgramFinancialReportExporter _financialReportExporter;
-        private readonly IOrderPdfExporter _orderReportExporter;
-        private readonly IProgramPdfExporter _detailedReportExporter;
+        private readonly IOrderPdfExporter _orderPdfExporter;
+        private readonly IProgramPdfExporter _programPdfExporter;
         private readonly IProgramOrderModificationsReportExporter _orderModificationsReportExporter;
         private readonly IIdiqReportExporter _idiqReportExporter;
 
@@ -45,8 +45,8 @@ namespace ContractManager.Api.Controllers
         public ReportsController(
             IProgramReportService programReportService, 
             IProgramFinancialReportExporter financialReportExporter,
-            IOrderPdfExporter orderReportExporter, 
-            IProgramPdfExporter detailedReportExporter,
+            IOrderPdfExporter orderPdfExporter, 
+            IProgramPdfExporter programPdfExporter,
             IProgramOrderModificationsReportExporter orderModificationsReportExporter,
             IUsersExporter usersExporter, 
             IProgramAggregateReportExporter aggregateReportExporter,
@@ -56,8 +56,8 @@ namespace ContractManager.Api.Controllers
         {
             _programReportService = programReportService;
             _financialReportExporter = financialReportExporter;
-            _orderReportExporter = orderReportExporter;
-            _detailedReportExporter = detailedReportExporter;
+            _orderPdfExporter = orderPdfExporter;
+            _programPdfExporter = programPdfExporter;
             _orderModificationsReportExporter = orderModificationsReportExporter;
             _usersExporter = usersExporter;
             _aggregateReportExporter = aggregateReportExporter;
